@@ -1,0 +1,29 @@
+using System.Collections;
+
+namespace DalviTix.Model
+{
+    public class CustomModel
+    {
+        public CustomModel()
+        {
+            PrinterOn = 1;
+            WifiOn = 1;
+        }
+        public ArrayList Emails = new ArrayList();
+        public int PrinterOn { get; set; }
+        public int WifiOn { get; set; }
+        public bool InsertEmail(string mail)
+        {
+            if (Emails.Contains(mail))
+            {
+                Emails.Remove(mail);
+                Emails.Add(mail);
+            }
+            else
+            {
+                Emails.Add(mail);
+            }
+            return true;
+        }
+    }
+}
