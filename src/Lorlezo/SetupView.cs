@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using DalviTix.Model;
 using System.Security.Cryptography.X509Certificates;
-using DalviTix.Properties;
 
 namespace DalviTix.View
 {

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Data;
 using System.Windows.Forms;
 using System.Drawing;
-using DalviTix.Utilities;
 using System.Data.SqlClient;
 
 namespace DalviTix

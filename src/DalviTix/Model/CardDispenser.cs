@@ -100,6 +100,16 @@ namespace DalviTix.Model
 		{
 		}
 
+		public void Start()
+		{
+			m_iIccSlotIdx = 0;
+			m_idIccDev = BTAPI.CreateFile("COM1:", BTAPI.GENERIC_READ | BTAPI.GENERIC_WRITE, 0, IntPtr.Zero, BTAPI.OPEN_EXISTING, BTAPI.FILE_ATTRIBUTE_NORMAL, IntPtr.Zero);
+			ConexionStatus = (m_idIccDev != (IntPtr)(-1));
+			if (CurrentCard == null)
+				CurrentCard = new Card();
+			Started = ConexionStatus;
+		}
+
 		public void Stop()
 		{
 			Started = false;								
@@ -677,7 +687,7 @@ namespace DalviTix.Model
 					GCHandle hltemp = GCHandle.Alloc(ltemp, GCHandleType.Pinned);
 					IntPtr ptrltemp = hltemp.AddrOfPinnedObject();
 
-					IntPtr ptr = new IntPtr(ptrbuff.ToInt32() + total_len);
+					IntPtr ptr = new IntPtr(ptrbuff.ToInt64() + total_len);
 
 					bRet_write_file = BTAPI.WriteFile((IntPtr)Handle, ptr, (uint)nBytesToWrite, ptrltemp, IntPtr.Zero);
 					//

@@ -124,7 +124,7 @@ namespace DalviTix.Model
             try
             {
                 ping = new OpenNETCF.Net.NetworkInformation.Ping();
-                OpenNETCF.Net.NetworkInformation.PingReply reply = ping.Send("208.69.34.231", 1000);
+                OpenNETCF.Net.NetworkInformation.PingReply reply = ping.Send(Environment.GetEnvironmentVariable("DALVITIX_PING_HOST") ?? "208.69.34.231", 1000);
                 if (reply.Status == OpenNETCF.Net.NetworkInformation.IPStatus.Success)
                 {
                     PaymentObjects.Connected = true;
