@@ -24,7 +24,7 @@ namespace DalviTix.Model
         public static bool Exist()
         {
             System.Reflection.Assembly asm = System.Reflection.Assembly.GetCallingAssembly();
-            fullAppName = asm.GetName().CodeBase;
+            fullAppName = asm.Location;
             appPath = System.IO.Path.GetDirectoryName(fullAppName);
             updateFilePath = System.IO.Path.Combine(appPath, "ini.xml");
 
@@ -54,8 +54,8 @@ namespace DalviTix.Model
         public static bool CreateInit()
         {
             // Local XML file
-            string currentDir = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase);
-            var filePath = string.Format(@"{0}\\ini.xml", currentDir);
+            string currentDir = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);
+            var filePath = System.IO.Path.Combine(currentDir, "ini.xml");
 
             XmlDocument getInitData = new XmlDocument();
             string getXmlResultData = string.Empty;

@@ -32,9 +32,9 @@ namespace DalviTix.Model
         {
             bool update = true;
             string path = System.IO.Path.GetDirectoryName(
-               System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase);
+               System.Reflection.Assembly.GetExecutingAssembly().Location);
 
-            string file_ini = String.Format("{0}\\\\ini.xml", path);
+            string file_ini = System.IO.Path.Combine(path, "ini.xml");
             fileExist = System.IO.File.Exists(file_ini);
 
             try
@@ -97,9 +97,9 @@ namespace DalviTix.Model
         public static bool GetConfigData()
         {
             string path = System.IO.Path.GetDirectoryName(
-         System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase);
+         System.Reflection.Assembly.GetExecutingAssembly().Location);
 
-            string file_ini = String.Format("{0}\\\\ConfigApp.xml", path);
+            string file_ini = System.IO.Path.Combine(path, "ConfigApp.xml");
             fileExist = System.IO.File.Exists(file_ini);
             XmlDocument xmlDoc = new XmlDocument();
 
@@ -160,9 +160,9 @@ namespace DalviTix.Model
         public static bool GetCompanyData()
         {
             string path = System.IO.Path.GetDirectoryName(
-         System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase);
+         System.Reflection.Assembly.GetExecutingAssembly().Location);
 
-            string file_ini = String.Format("{0}\\\\Company.xml", path);
+            string file_ini = System.IO.Path.Combine(path, "Company.xml");
             fileExist = System.IO.File.Exists(file_ini);
             XmlDocument xmlDoc = new XmlDocument();
 
@@ -219,9 +219,9 @@ namespace DalviTix.Model
         public static bool GetPaymentTypes() 
         {
             string path = System.IO.Path.GetDirectoryName(
-        System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase);
+        System.Reflection.Assembly.GetExecutingAssembly().Location);
 
-            string file_ini = String.Format("{0}\\\\Payment.xml", path);
+            string file_ini = System.IO.Path.Combine(path, "Payment.xml");
             fileExist = System.IO.File.Exists(file_ini);
             XmlDocument xmlDoc = new XmlDocument();
 
@@ -284,9 +284,9 @@ namespace DalviTix.Model
         public static bool GetCustomData()
         {
             string path = System.IO.Path.GetDirectoryName(
-                        System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase);
+                        System.Reflection.Assembly.GetExecutingAssembly().Location);
 
-            string file_ini = String.Format("{0}\\\\custom.xml", path);
+            string file_ini = System.IO.Path.Combine(path, "custom.xml");
             fileExist = System.IO.File.Exists(file_ini);
             if (fileExist)
             {
@@ -328,9 +328,9 @@ namespace DalviTix.Model
         public static bool SetCustomData(CustomVar var, String data)
         {
             string path = System.IO.Path.GetDirectoryName(
-                       System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase);
+                       System.Reflection.Assembly.GetExecutingAssembly().Location);
 
-            string file_ini = String.Format("{0}\\\\custom.xml", path);
+            string file_ini = System.IO.Path.Combine(path, "custom.xml");
             fileExist = System.IO.File.Exists(file_ini);
             bool status = true;
             bool create = false;
@@ -450,10 +450,10 @@ namespace DalviTix.Model
         public static bool CheckLastChange()
         {
             String path = System.IO.Path.GetDirectoryName(
-                        System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase);
+                        System.Reflection.Assembly.GetExecutingAssembly().Location);
 
             
-            String file_ini = String.Format("{0}\\\\lastchange.xml", path);
+            String file_ini = System.IO.Path.Combine(path, "lastchange.xml");
             String result = String.Empty;
             fileExist = System.IO.File.Exists(file_ini);
             bool status = false;

@@ -65,9 +65,9 @@ namespace DalviTix.View
 
         private bool GetData()
         {
-            string path = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase);
-            string file1 = string.Format("{0}\\helpRooms.xml", path);
-            string file2 = string.Format("{0}\\help.xml", path);
+            string path = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
+            string file1 = Path.Combine(path, "helpRooms.xml");
+            string file2 = Path.Combine(path, "help.xml");
             string file3 = Configuration.WithRooms == 1 ? file1 : file2;
 			      fileExist = File.Exists(file3);
             if (fileExist)

@@ -15,7 +15,7 @@ namespace DalviTix.Model
         {
             get
             {
-                var registerfilepath = string.Format("{0}\\Register.xml", PathActual);
+                var registerfilepath = Path.Combine(PathActual, "Register.xml");
                 if (!File.Exists(registerfilepath))
                     CreateRegisterFile(registerfilepath);
                 return registerfilepath;
@@ -25,7 +25,7 @@ namespace DalviTix.Model
         {
             get
             {
-                var path = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase);
+                var path = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
                 return path;
             }
         }
