@@ -58,7 +58,7 @@ namespace DalviTix.Model
             tableregister.Columns.Add(sessioncol);
             tableregister.Columns.Add(paymentobjectidcol);
             dataset.Tables.Add(tableregister);
-            dataset.WriteXml(registerfilepath);
+            dataset.WriteXml(registerfilepath, XmlWriteMode.WriteSchema);
         }
 
         public static void UpdateRegisters()
@@ -107,7 +107,7 @@ namespace DalviTix.Model
                                     break;
                             }
                             DataRegister.Tables[0].Rows.Remove(rowdc);
-                            DataRegister.Tables[0].WriteXml(PathRegister);
+                            DataRegister.Tables[0].WriteXml(PathRegister, XmlWriteMode.WriteSchema);
                             teltadorService.Dispose();
                             Configuration.Connected = true;
                         }
@@ -144,7 +144,7 @@ namespace DalviTix.Model
                 register[11] = row.PaymentObjectId;
                 dataset.Tables[0].Rows.Add(register);
                 dataset.AcceptChanges();
-                dataset.WriteXml(PathRegister);
+                dataset.WriteXml(PathRegister, XmlWriteMode.WriteSchema);
             }
             catch (Exception)
             { }
