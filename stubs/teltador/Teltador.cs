@@ -40,6 +40,7 @@ namespace Teltador
         private readonly string outboxFile;
         private readonly Dictionary<string, CardState> cards = new Dictionary<string, CardState>();
         private TcpListener listener;
+        private readonly List<TcpClient> clients = new List<TcpClient>();
         private int lastTransaction;
 
         public TeltadorServer(int port, string dataFile, string outboxFile)
@@ -73,6 +74,12 @@ namespace Teltador
         public void Stop()
         {
             listener.Stop();
+            lock (clients)
+            {
+                foreach (TcpClient client in clients)
+                    client.Close();
+                clients.Clear();
+            }
         }
 
         private void Accept()
@@ -88,6 +95,8 @@ namespace Teltador
                 {
                     return;
                 }
+                lock (clients)
+                    clients.Add(client);
                 ThreadPool.QueueUserWorkItem(delegate { Serve(client); });
             }
         }
@@ -106,6 +115,8 @@ namespace Teltador
                 catch (Exception)
                 {
                 }
+                lock (clients)
+                    clients.Remove(client);
             }
         }
 
