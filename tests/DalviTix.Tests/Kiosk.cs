@@ -35,6 +35,7 @@ namespace DalviTix.Tests
         public bool ConfirmAnswer = true;
 
         private readonly Control invoker;
+        private readonly StringWriter serviceLog = new StringWriter();
 
         public Kiosk()
         {
@@ -45,6 +46,7 @@ namespace DalviTix.Tests
             Environment.SetEnvironmentVariable("DALVITIX_PING_HOST", "127.0.0.1");
             Environment.SetEnvironmentVariable("DALVITIX_DEVICE", Device);
             Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + Port);
+            Console.SetOut(TextWriter.Synchronized(serviceLog));
             StartService();
 
             ManualResetEvent ready = new ManualResetEvent(false);
@@ -144,6 +146,13 @@ namespace DalviTix.Tests
             Shell.inactivity = 0;
             ConnectView.Connecting = false;
             ConfirmAnswer = true;
+            serviceLog.GetStringBuilder().Clear();
+        }
+
+        /// <summary>The calls that the service stand-in logged since the last Reset.</summary>
+        public string ServiceLog
+        {
+            get { return serviceLog.ToString(); }
         }
 
         /// <summary>The Shell as Program opens it, with its clock stopped so that the test ticks it.</summary>

@@ -145,7 +145,7 @@ namespace DalviTix.Model
             {
                 DateTime ts = DateTime.UtcNow.AddDays(units);
                 TimeSpan span = new DateTime((ts.Year - 100), ts.Month, ts.Day, ts.Hour, ts.Minute, ts.Second) - new DateTime(1970, 1, 1);
-                uint val = ((UInt32)(span.TotalSeconds + Configuration.Config.TimeOffset * 60));
+                uint val = ((UInt32)(long)(span.TotalSeconds + Configuration.Config.TimeOffset * 60));
                 return val;
             }
 
@@ -165,7 +165,7 @@ namespace DalviTix.Model
             public UInt32 ConvertTimeFromDB(DateTime workingUtcTimeStamp)
             {
                 TimeSpan span = new DateTime((workingUtcTimeStamp.Year - 100), workingUtcTimeStamp.Month, workingUtcTimeStamp.Day, workingUtcTimeStamp.Hour, workingUtcTimeStamp.Minute, workingUtcTimeStamp.Second) - new DateTime(1970, 1, 1);
-                UInt32 val = ((UInt32)(span.TotalSeconds + Configuration.Config.TimeOffset * 60));
+                UInt32 val = ((UInt32)(long)(span.TotalSeconds + Configuration.Config.TimeOffset * 60));
                 return val;
             }
 
