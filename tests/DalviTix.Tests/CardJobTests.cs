@@ -136,5 +136,165 @@ namespace DalviTix.Tests
             Assert.Equal(1, reader.CurrentCard.AppClient);
             Assert.True(reader.CurrentCard.ExpirationDate > 0);
         }
+        [Fact]
+        public void RechargeAddsTheOfferToTheCard()
+        {
+            Start();
+            BuyOnNewCard(2);
+
+            Click("RechargeCardOption_Click");
+            Assert.Equal("Seleccione una oferta", messages.Last());
+            PickOffer(3);
+
+            Assert.Contains("Tarjeta recargada. Retírela del lector", messages);
+            Assert.Equal("Tiene 10 días", Screen("DaysInCard"));
+            Assert.Contains("RechargeCard(2:1, ", kiosk.ServiceLog);
+            Assert.Contains("RECARGA TARJETA", kiosk.Printed);
+            Assert.Equal(new[] { 0, 1 }, Tickets.TicketsRegister.Tables[0].Rows.Cast<DataRow>().Select(r => (int)r["TransactionType"]));
+        }
+
+        [Fact]
+        public void ReturnZeroesTheCardAndPrintsTheDeposit()
+        {
+            Start();
+            BuyOnNewCard(2);
+
+            Click("ReturnCardOption_Click");
+
+            Assert.Contains("Devolución realizada. Retire la tarjeta", messages);
+            Assert.Equal("Tarjeta nueva", Screen("DaysInCard"));
+            Assert.Contains("ReturnCard(2:1, ", kiosk.ServiceLog);
+            Assert.Contains("DEVOLUCION FIANZA : 2", kiosk.Printed);
+            byte[] card = File.ReadAllBytes(kiosk.CardFile);
+            Assert.Equal(0u, BitConverter.ToUInt32(card, 39));
+            Assert.Equal(0u, BitConverter.ToUInt32(card, 56));
+        }
+
+        [Fact]
+        public void PurchaseOnAnActiveCardFirstReturnsIt()
+        {
+            Start();
+            BuyOnNewCard(2);
+
+            Click("BuyCardOption_Click");
+            PickOffer(3);
+
+            string log = kiosk.ServiceLog;
+            Assert.True(log.IndexOf("ReturnCard(") < log.LastIndexOf("BuyCard("));
+            Assert.Equal("Tiene 7 días", Screen("DaysInCard"));
+        }
+
+        [Fact]
+        public void CancelledSaleLeavesTheCardAlone()
+        {
+            Start();
+            kiosk.InsertBlankCard(shell);
+            byte[] before = File.ReadAllBytes(kiosk.CardFile);
+            kiosk.ConfirmAnswer = false;
+
+            PickOffer(2);
+
+            Assert.Equal(before, File.ReadAllBytes(kiosk.CardFile));
+            Assert.DoesNotContain("BuyCard(", kiosk.ServiceLog);
+            Assert.Equal(0, Tickets.TicketsRegister.Tables[0].Rows.Count);
+        }
+
+        [Fact]
+        public void RoomIsAskedBeforeAPurchaseAndCanBeChanged()
+        {
+            Start("BIP1300-000002");
+            kiosk.InsertBlankCard(shell);
+            Assert.Equal("Indique el número de habitación", messages.Last());
+
+            Type("101\r");
+            PickOffer(102);
+            Assert.Equal("Para la habitación 101", Screen("RoomInCard"));
+            Assert.Contains("BuyCard(2:2, ", kiosk.ServiceLog);
+
+            Click("ChangeRoomOption_Click");
+            Type("999\r");
+            Assert.Contains("La habitación no existe", messages);
+            Assert.Equal("Para la habitación 101", Screen("RoomInCard"));
+
+            Click("ChangeRoomOption_Click");
+            Type("202\r");
+            Assert.Equal("Para la habitación 202", Screen("RoomInCard"));
+            Assert.Contains("ChangeRoom(2:2, ", kiosk.ServiceLog);
+            Assert.Contains("NUEVA HABITACION    : 202", kiosk.Printed);
+            Assert.Equal(202, BitConverter.ToUInt16(File.ReadAllBytes(kiosk.CardFile), 54));
+            Assert.True(RemoveTheCardShown());
+        }
+
+        [Fact]
+        public void LastTicketIsPrintedAgain()
+        {
+            Start();
+            kiosk.InsertBlankCard(shell);
+            Click("PrintTicketOption_Click");
+            Assert.Equal("No hay ningún tícket para volver a imprimir", messages.Last());
+
+            PickOffer(2);
+            File.Delete(Path.Combine(kiosk.Device, "printer.txt"));
+            Click("PrintTicketOption_Click");
+
+            Assert.Contains("COMPRA TARJETA", kiosk.Printed);
+            Assert.Contains("PRECIO : 9.00 euros", kiosk.Printed.Replace(',', '.'));
+        }
+
+        [Fact]
+        public void OfflineSaleIsQueuedAndSentAfterInactivity()
+        {
+            Start();
+            kiosk.Service.Stop();
+            try
+            {
+                BuyOnNewCard(2);
+            }
+            finally
+            {
+                kiosk.StartService();
+            }
+            Assert.Equal(1, Queue().Rows.Count);
+            Assert.Equal(3u, BitConverter.ToUInt32(File.ReadAllBytes(kiosk.CardFile), 39));
+            Assert.DoesNotContain("BuyCard(", kiosk.ServiceLog);
+            File.WriteAllText(kiosk.DataFile, File.ReadAllText(kiosk.DataFile).Replace("2026-12-01 10:00:00", "2026-12-09 10:00:00"));
+
+            Shell.inactivity = 181;
+            kiosk.Tick(shell);
+
+            Assert.Contains("BuyCard(2:1, ", kiosk.ServiceLog);
+            Assert.Equal(0, Queue().Rows.Count);
+            Assert.Equal(2, kiosk.ServiceLog.Split('\n').Count(l => l.Contains("GetOffers(")));
+            Pause pause = kiosk.Ui(() => Application.OpenForms.OfType<Pause>().Single(f => f.Visible));
+            Assert.True(shell.Paused);
+
+            kiosk.Ui(delegate { Kiosk.Call(pause, "Pause_Touched", pause, EventArgs.Empty); });
+            Assert.False(shell.Paused);
+            Assert.True(Kiosk.Field<CardDispenser>(shell, "CardReader").Started);
+        }
+
+        [Fact]
+        public void WifiOffQueuesTheSale()
+        {
+            Start();
+            Configuration.Custom.WifiOn = 0;
+
+            BuyOnNewCard(2);
+
+            Assert.Equal(1, Queue().Rows.Count);
+            Assert.DoesNotContain("BuyCard(", kiosk.ServiceLog);
+        }
+
+        [Fact]
+        public void OutOfPaperIsReported()
+        {
+            Start();
+            File.WriteAllText(Path.Combine(kiosk.Device, "nopaper"), "");
+
+            BuyOnNewCard(2);
+
+            Assert.Contains("Impresora sin papel. No se ha podido imprimir el tícket", messages);
+            Assert.Equal(string.Empty, kiosk.Printed);
+        }
     }
 }

@@ -114,6 +114,8 @@ namespace DalviTix.Model
                         catch (Exception)
                         {
                             Configuration.Connected = false;
+                            DataRegister.Clear();
+                            break;
                         }
                     }
                 }
