@@ -98,15 +98,18 @@ namespace OpenNETCF.Net.NetworkInformation
         public static INetworkInterface[] GetAllNetworkInterfaces()
         {
             List<INetworkInterface> all = new List<INetworkInterface>();
-            System.Net.NetworkInformation.NetworkInterface first = null;
+            System.Net.NetworkInformation.NetworkInterface uplink = null;
             foreach (System.Net.NetworkInformation.NetworkInterface ni in System.Net.NetworkInformation.NetworkInterface.GetAllNetworkInterfaces())
             {
-                all.Add(new NetworkInterface(ni));
-                if (first == null && ni.NetworkInterfaceType != System.Net.NetworkInformation.NetworkInterfaceType.Loopback)
-                    first = ni;
+                NetworkInterface own = new NetworkInterface(ni);
+                all.Add(own);
+                bool up = ni.OperationalStatus == System.Net.NetworkInformation.OperationalStatus.Up && !IPAddress.Any.Equals(own.CurrentIpAddress);
+                if (up && (uplink == null || uplink.NetworkInterfaceType == System.Net.NetworkInformation.NetworkInterfaceType.Loopback))
+                    uplink = ni;
             }
+            // The Wi-Fi adapter stands on the machine's own link (the loopback one when there is no other).
             if (adapter == null)
-                adapter = new WirelessZeroConfigNetworkInterface(first ?? System.Net.NetworkInformation.NetworkInterface.GetAllNetworkInterfaces()[0]);
+                adapter = new WirelessZeroConfigNetworkInterface(uplink ?? System.Net.NetworkInformation.NetworkInterface.GetAllNetworkInterfaces()[0]);
             all.Add(adapter);
             return all.ToArray();
         }

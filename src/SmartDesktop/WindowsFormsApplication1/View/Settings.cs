@@ -44,7 +44,7 @@ namespace DalviTix.View
             if (textPassword.Text.Equals("00000"))
             {
                 this.CloseMe();
-                ((Shell)this.Parent).Close();
+                ((Shell)Application.OpenForms["Shell"]).Close();
                 return;
             }
             if (!textPassword.Text.Equals(""))
