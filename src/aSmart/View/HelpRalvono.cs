@@ -74,6 +74,7 @@ namespace DalviTix.View
             {
                 try
                 {
+                    DataManual = new DataSet();
                     DataManual.ReadXml(file3);
                     this.NumPages = DataManual.Tables[0].Rows.Count;
                     return true;
