@@ -296,5 +296,22 @@ namespace DalviTix.Tests
             Assert.Contains("Impresora sin papel. No se ha podido imprimir el tícket", messages);
             Assert.Equal(string.Empty, kiosk.Printed);
         }
+        [Fact]
+        public void TouchingTheScreenClearsTheWarningAndRestartsALostReader()
+        {
+            Start();
+            CardDispenser reader = Kiosk.Field<CardDispenser>(shell, "CardReader");
+            kiosk.Ui(delegate { shell.WarningMessage("Seleccione una oferta", MessageType.Ok); });
+            Control warning = kiosk.Ui(() => shell.Controls.Find("Warning", true)[0]);
+
+            kiosk.Ui(delegate { Kiosk.Call(warning, "OnClick", EventArgs.Empty); });
+            Assert.False(kiosk.Ui(() => warning.Visible));
+
+            reader.Stop();
+            reader.ConexionStatus = false;
+            kiosk.Ui(delegate { Kiosk.Call(shell, "OnClick", EventArgs.Empty); });
+            Assert.True(reader.Started);
+            Assert.True(reader.ConexionStatus);
+        }
     }
 }

@@ -241,6 +241,7 @@ namespace DalviTix
             this.Warning.Controls.Add(this.WarningText);
             this.Warning.Location = new System.Drawing.Point(0, 52);
             this.Warning.Name = "Warning";
+            this.Warning.Click += new System.EventHandler(this.Warning_Click);
             this.Warning.Size = new System.Drawing.Size(240, 46);
             this.Warning.Visible = false;
             // 
@@ -477,6 +478,7 @@ namespace DalviTix
             this.Name = "Shell";
             this.Text = "Dravavio Hotels";
             this.Load += new System.EventHandler(this.Shell_Load);
+            this.Click += new System.EventHandler(this.Shell_Click);
             this.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.Shell_KeyPress);
             this.panelAlfa.ResumeLayout(false);
             this.RechargeCardOption.ResumeLayout(false);
