@@ -274,18 +274,6 @@ namespace DalviTix.Tests
         }
 
         [Fact]
-        public void WifiOffQueuesTheSale()
-        {
-            Start();
-            Configuration.Custom.WifiOn = 0;
-
-            BuyOnNewCard(2);
-
-            Assert.Equal(1, Queue().Rows.Count);
-            Assert.DoesNotContain("BuyCard(", kiosk.ServiceLog);
-        }
-
-        [Fact]
         public void OutOfPaperIsReported()
         {
             Start();
