@@ -203,7 +203,7 @@ namespace Teltador
             soap.LoadXml(request);
             XmlElement body = soap.GetElementsByTagName("Body", "http://schemas.xmlsoap.org/soap/envelope/").Cast<XmlElement>().First();
             XmlElement operation = body.ChildNodes.OfType<XmlElement>().First();
-            string[] args = operation.ChildNodes.OfType<XmlElement>().Select(e => ParameterValue(soap, e)).ToArray();
+            string[] args = operation.ChildNodes.OfType<XmlElement>().Select(e => e.InnerText).ToArray();
             string op = operation.LocalName;
 
             Console.WriteLine("{0} {1}({2})", DateTime.Now.ToString(DateFormat), op, string.Join(", ", args));
@@ -218,21 +218,6 @@ namespace Teltador
                 result = Operation(op, args, data);
             }
             return Envelope(op, result);
-        }
-
-        // An RPC/encoded parameter holds its value, or refers to a multiRef element by href.
-        private static string ParameterValue(XmlDocument soap, XmlElement parameter)
-        {
-            string href = parameter.GetAttribute("href");
-            if (href.StartsWith("#"))
-            {
-                foreach (XmlElement e in soap.GetElementsByTagName("*"))
-                {
-                    if (e.GetAttribute("id") == href.Substring(1))
-                        return e.InnerText;
-                }
-            }
-            return parameter.InnerText;
         }
 
         private string Operation(string op, string[] args, XmlDocument data)
