@@ -2,9 +2,10 @@
 // and sales (the maker's service cannot be had). It answers SOAP 1.1 RPC/encoded POSTs on
 // 127.0.0.1, whatever the path or Host (so it also serves as the http_proxy for the
 // service's built-in address). Devices, offers, rooms, config, company and money types
-// come from teltador.xml, read on every call; cards and sales are kept while it runs;
-// mails go to an outbox file. Every call is logged on standard output.
-//   Teltador.exe [port] [data file] [outbox file]
+// come from teltador.xml, read on every call; the cards and the last transaction number
+// are kept in a state file, read at the start and written after each call that changes
+// them; mails go to an outbox file. Every call is logged on standard output.
+//   Teltador.exe [port] [data file] [outbox file] [state file]
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -38,16 +39,18 @@ namespace Teltador
         private readonly int port;
         private readonly string dataFile;
         private readonly string outboxFile;
+        private readonly string stateFile;
         private readonly Dictionary<string, CardState> cards = new Dictionary<string, CardState>();
         private TcpListener listener;
         private readonly List<TcpClient> clients = new List<TcpClient>();
         private int lastTransaction;
 
-        public TeltadorServer(int port, string dataFile, string outboxFile)
+        public TeltadorServer(int port, string dataFile, string outboxFile, string stateFile)
         {
             this.port = port;
             this.dataFile = dataFile;
             this.outboxFile = outboxFile;
+            this.stateFile = stateFile;
         }
 
         public static void Main(string[] args)
@@ -56,13 +59,15 @@ namespace Teltador
             int port = args.Length > 0 ? int.Parse(args[0]) : 8089;
             string data = args.Length > 1 ? args[1] : Path.Combine(here, "teltador.xml");
             string outbox = args.Length > 2 ? args[2] : "outbox.txt";
-            new TeltadorServer(port, data, outbox).Start();
+            string state = args.Length > 3 ? args[3] : "teltador-state.xml";
+            new TeltadorServer(port, data, outbox, state).Start();
             Console.WriteLine("teltador stand-in on http://127.0.0.1:{0}/ data {1}", port, data);
             Thread.Sleep(Timeout.Infinite);
         }
 
         public void Start()
         {
+            LoadState();
             listener = new TcpListener(IPAddress.Loopback, port);
             listener.Server.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
             listener.Start();
@@ -215,7 +220,10 @@ namespace Teltador
             string result;
             lock (cards)
             {
+                int before = lastTransaction;
                 result = Operation(op, args, data);
+                if (lastTransaction != before)
+                    SaveState();
             }
             return Envelope(op, result);
         }
@@ -256,6 +264,54 @@ namespace Teltador
                 default:
                     throw new InvalidOperationException("unknown operation " + op);
             }
+        }
+
+        private void LoadState()
+        {
+            cards.Clear();
+            lastTransaction = 0;
+            if (!File.Exists(stateFile))
+                return;
+            XmlDocument state = new XmlDocument();
+            state.Load(stateFile);
+            lastTransaction = int.Parse(state.DocumentElement.GetAttribute("lastTransaction"));
+            foreach (XmlElement card in state.DocumentElement.ChildNodes.OfType<XmlElement>())
+            {
+                cards[card.GetAttribute("code")] = new CardState
+                {
+                    Id = int.Parse(card.GetAttribute("id")),
+                    Status = int.Parse(card.GetAttribute("status")),
+                    CurrentBalance = int.Parse(card.GetAttribute("currentBalance")),
+                    TotalBalance = int.Parse(card.GetAttribute("totalBalance")),
+                    RoomId = int.Parse(card.GetAttribute("roomId")),
+                    NumberOfIssues = int.Parse(card.GetAttribute("numberOfIssues")),
+                    InitDate = DateTime.ParseExact(card.GetAttribute("initDate"), DateFormat, CultureInfo.InvariantCulture),
+                    LastIssuedDate = DateTime.ParseExact(card.GetAttribute("lastIssuedDate"), DateFormat, CultureInfo.InvariantCulture)
+                };
+            }
+        }
+
+        private void SaveState()
+        {
+            XmlDocument state = new XmlDocument();
+            XmlElement root = state.CreateElement("state");
+            root.SetAttribute("lastTransaction", lastTransaction.ToString());
+            foreach (KeyValuePair<string, CardState> entry in cards)
+            {
+                XmlElement card = state.CreateElement("card");
+                card.SetAttribute("code", entry.Key);
+                card.SetAttribute("id", entry.Value.Id.ToString());
+                card.SetAttribute("status", entry.Value.Status.ToString());
+                card.SetAttribute("currentBalance", entry.Value.CurrentBalance.ToString());
+                card.SetAttribute("totalBalance", entry.Value.TotalBalance.ToString());
+                card.SetAttribute("roomId", entry.Value.RoomId.ToString());
+                card.SetAttribute("numberOfIssues", entry.Value.NumberOfIssues.ToString());
+                card.SetAttribute("initDate", entry.Value.InitDate.ToString(DateFormat, CultureInfo.InvariantCulture));
+                card.SetAttribute("lastIssuedDate", entry.Value.LastIssuedDate.ToString(DateFormat, CultureInfo.InvariantCulture));
+                root.AppendChild(card);
+            }
+            state.AppendChild(root);
+            state.Save(stateFile);
         }
 
         private string DeviceInit(string serial, XmlDocument data)

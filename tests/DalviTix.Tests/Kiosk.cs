@@ -29,6 +29,7 @@ namespace DalviTix.Tests
         public readonly string Device = Path.Combine(Path.GetTempPath(), "dalvitix-device-" + Guid.NewGuid().ToString("N"));
         public readonly string DataFile;
         public readonly string Outbox;
+        public readonly string StateFile;
         public TeltadorServer Service;
 
         /// <summary>How the test answers the Confirm dialog: true Continuar, false Cancelar.</summary>
@@ -42,6 +43,7 @@ namespace DalviTix.Tests
             Directory.CreateDirectory(Device);
             DataFile = Path.Combine(Device, "..", Path.GetFileName(Device) + "-teltador.xml");
             Outbox = Path.Combine(Device, "..", Path.GetFileName(Device) + "-outbox.txt");
+            StateFile = Path.Combine(Device, "..", Path.GetFileName(Device) + "-state.xml");
             File.Copy(Path.Combine(Bin, "teltador.xml"), DataFile, true);
             Environment.SetEnvironmentVariable("DALVITIX_PING_HOST", "127.0.0.1");
             Environment.SetEnvironmentVariable("DALVITIX_DEVICE", Device);
@@ -70,7 +72,7 @@ namespace DalviTix.Tests
 
         public void StartService()
         {
-            Service = new TeltadorServer(Port, DataFile, Outbox);
+            Service = new TeltadorServer(Port, DataFile, Outbox, StateFile);
             Service.Start();
         }
 
@@ -127,6 +129,9 @@ namespace DalviTix.Tests
             if (serial != null)
                 File.WriteAllText(Path.Combine(Device, "serial"), serial);
             File.Copy(Path.Combine(Bin, "teltador.xml"), DataFile, true);
+            Service.Stop();
+            File.Delete(StateFile);
+            StartService();
             Environment.SetEnvironmentVariable("DALVITIX_PING_HOST", "127.0.0.1");
 
             Configuration.Custom = new CustomModel();
