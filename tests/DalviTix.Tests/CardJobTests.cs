@@ -284,6 +284,18 @@ namespace DalviTix.Tests
             Assert.Contains("Impresora sin papel. No se ha podido imprimir el tícket", messages);
             Assert.Equal(string.Empty, kiosk.Printed);
         }
+
+        [Fact]
+        public void SaleThatCannotBeQueuedIsNotReportedAsDone()
+        {
+            Start();
+            kiosk.InsertBlankCard(shell);
+            Configuration.Custom.WifiOn = 0;
+            File.WriteAllText(Path.Combine(Kiosk.Bin, "Register.xml"), "<NewDataSet>");
+
+            Assert.False(PaymentObjects.BuyCard());
+            Assert.False(PaymentObjects.ReturnCard());
+        }
         [Fact]
         public void TouchingTheScreenClearsTheWarningAndRestartsALostReader()
         {

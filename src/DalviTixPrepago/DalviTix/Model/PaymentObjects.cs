@@ -60,20 +60,20 @@ namespace DalviTix.Model
                 }
             }
             int type1 = (CurrentPaymentObject.Id != 0 && CurrentPaymentObject.Status) ? 0 : 1;
-            RegisterTransaction(type1);
+            bool queued = RegisterTransaction(type1);
             if (Transactions.PingTest())
             {
                 Connected = true;
                 Configuration.Connected = true;
-                return true;
+                return queued;
             }
             Configuration.Connected = false;
             Connected = false;
             return false;
         }
-        private static void RegisterTransaction(int type)
+        private static bool RegisterTransaction(int type)
         {
-            Register.SaveExceptionToRegister(new RegisterRow
+            return Register.SaveExceptionToRegister(new RegisterRow
             {
                 DeviceNumber = Configuration.DeviceNumber,
                 PaymentObjectCode = CurrentPaymentObject.Code,
@@ -119,12 +119,12 @@ namespace DalviTix.Model
                     return false;
                 }
             }
-            RegisterTransaction(2);
+            bool queued = RegisterTransaction(2);
             if (Transactions.PingTest())
             {
                 Configuration.Connected = true;
                 Connected = true;
-                return true;
+                return queued;
             }
             Configuration.Connected = false;
             Connected = false;

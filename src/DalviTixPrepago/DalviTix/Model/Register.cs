@@ -125,7 +125,7 @@ namespace DalviTix.Model
 
         }
 
-        public static void SaveExceptionToRegister(RegisterRow row)
+        public static bool SaveExceptionToRegister(RegisterRow row)
         {
             try
             {
@@ -147,9 +147,12 @@ namespace DalviTix.Model
                 dataset.Tables[0].Rows.Add(register);
                 dataset.AcceptChanges();
                 dataset.WriteXml(PathRegister, XmlWriteMode.WriteSchema);
+                return true;
             }
             catch (Exception)
-            { }
+            {
+                return false;
+            }
         }
 
         public static bool findCardRegistered(string serial)
