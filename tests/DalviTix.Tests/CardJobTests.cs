@@ -140,7 +140,9 @@ namespace DalviTix.Tests
         public void RechargeAddsTheOfferToTheCard()
         {
             Start();
+            Configuration.Config.TimeOffset = 60;
             BuyOnNewCard(2);
+            uint expiry = BitConverter.ToUInt32(File.ReadAllBytes(kiosk.CardFile), 56);
 
             Click("RechargeCardOption_Click");
             Assert.Equal("Seleccione una oferta", messages.Last());
@@ -151,6 +153,7 @@ namespace DalviTix.Tests
             Assert.Contains("RechargeCard(2:1, ", kiosk.ServiceLog);
             Assert.Contains("RECARGA TARJETA", kiosk.Printed);
             Assert.Equal(new[] { 0, 1 }, Tickets.TicketsRegister.Tables[0].Rows.Cast<DataRow>().Select(r => (int)r["TransactionType"]));
+            Assert.Equal(expiry + 7 * 86400, BitConverter.ToUInt32(File.ReadAllBytes(kiosk.CardFile), 56));
         }
 
         [Fact]

@@ -158,7 +158,7 @@ namespace DalviTix.Model
             public UInt32 ConvertToTimestamp(int units, UInt32 curentBalance)
             {
                 TimeSpan delta = new TimeSpan(units, 0, 0, 0);
-                uint val = ((UInt32)(curentBalance + (delta.TotalSeconds + Configuration.Config.TimeOffset * 60)));
+                uint val = ((UInt32)(curentBalance + delta.TotalSeconds));
                 return val;
             }
 
