@@ -262,10 +262,12 @@ namespace DalviTix.Tests
             Assert.DoesNotContain("BuyCard(", kiosk.ServiceLog);
             File.WriteAllText(kiosk.DataFile, File.ReadAllText(kiosk.DataFile).Replace("2026-12-01 10:00:00", "2026-12-09 10:00:00"));
 
+            Register.DataRegister.ReadXml(Path.Combine(Kiosk.Bin, "Register.xml"));
             Shell.inactivity = 181;
             kiosk.Tick(shell);
 
-            Assert.Contains("BuyCard(2:1, ", kiosk.ServiceLog);
+            Assert.Equal(1, kiosk.ServiceLog.Split('\n').Count(l => l.Contains("BuyCard(")));
+            Assert.DoesNotContain("RechargeCard(", kiosk.ServiceLog);
             Assert.Equal(0, Queue().Rows.Count);
             Assert.Equal(2, kiosk.ServiceLog.Split('\n').Count(l => l.Contains("GetOffers(")));
             Pause pause = kiosk.Ui(() => Application.OpenForms.OfType<Pause>().Single(f => f.Visible));

@@ -69,6 +69,7 @@ namespace DalviTix.Model
                 try
                 {
                     paymentObject.Load(PathRegister);
+                    DataRegister.Clear();
                     DataRegister.ReadXml(PathRegister);
                     WSDLTeltadorService teltadorService = new WSDLTeltadorService();
                     teltadorService.Url = Configuration.WebServiceUrl;
