@@ -288,6 +288,11 @@ namespace DalviTix.Tests
 
             Assert.Contains("Impresora sin papel. No se ha podido imprimir el tícket", messages);
             Assert.Equal(string.Empty, kiosk.Printed);
+
+            File.Delete(Path.Combine(kiosk.Device, "nopaper"));
+            Click("RechargeCardOption_Click");
+            PickOffer(3);
+            Assert.Contains("RECARGA TARJETA", kiosk.Printed);
         }
 
         [Fact]

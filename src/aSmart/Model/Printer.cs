@@ -37,6 +37,7 @@ namespace DalviTix.Model
             if (DalviTix.Model.Configuration.Custom.PrinterOn == 1)
             {
 
+                printerAvailable = true;
                 if (BTAPI.PRINTER_ENABLE() == 0)
                 {
                     printerAvailable=false;
