@@ -146,6 +146,7 @@ namespace DalviTix.View
             this.FindWifiLabel.Name = "FindWifiLabel";
             this.FindWifiLabel.Size = new System.Drawing.Size(63, 30);
             this.FindWifiLabel.Text = "BUSCAR REDES";
+            this.FindWifiLabel.Click += new System.EventHandler(this.FindWifiButton_Click);
             // 
             // panelWifi
             // 
@@ -198,6 +199,7 @@ namespace DalviTix.View
             this.ConnectWifiLabel.Name = "ConnectWifiLabel";
             this.ConnectWifiLabel.Size = new System.Drawing.Size(63, 20);
             this.ConnectWifiLabel.Text = "CONECTAR";
+            this.ConnectWifiLabel.Click += new System.EventHandler(this.ConnectWifiButton_Click);
             // 
             // WifiNameLabel
             // 
@@ -244,6 +246,7 @@ namespace DalviTix.View
             this.label4.Name = "label4";
             this.label4.Size = new System.Drawing.Size(63, 20);
             this.label4.Text = "SALIR";
+            this.label4.Click += new System.EventHandler(this.ButtonCancel_Click);
             // 
             // label2
             // 
@@ -274,6 +277,7 @@ namespace DalviTix.View
             this.label5.Name = "label5";
             this.label5.Size = new System.Drawing.Size(63, 20);
             this.label5.Text = "WIFI OFF";
+            this.label5.Click += new System.EventHandler(this.ButtonWifiOff_Click);
             // 
             // CurrentMac
             // 
@@ -337,6 +341,7 @@ namespace DalviTix.View
             this.printStatus.Name = "printStatus";
             this.printStatus.Size = new System.Drawing.Size(56, 16);
             this.printStatus.Text = "PRINT ON";
+            this.printStatus.Click += new System.EventHandler(this.PrintOnOff_Click);
             this.printStatus.Visible = false;
             // 
             // panelMaster
@@ -390,6 +395,7 @@ namespace DalviTix.View
             this.labelGenMasterCard.Name = "labelGenMasterCard";
             this.labelGenMasterCard.Size = new System.Drawing.Size(66, 29);
             this.labelGenMasterCard.Text = "Generar MasterCard";
+            this.labelGenMasterCard.Click += new System.EventHandler(this.OptionGenMasterCard_Click);
             // 
             // panelInfo
             // 

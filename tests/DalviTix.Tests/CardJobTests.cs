@@ -306,6 +306,29 @@ namespace DalviTix.Tests
             Assert.False(PaymentObjects.BuyCard());
             Assert.False(PaymentObjects.ReturnCard());
         }
+
+        [Fact]
+        public void TappingTheTextOfAnOptionChoosesIt()
+        {
+            Start();
+            kiosk.InsertBlankCard(shell);
+
+            kiosk.Ui(delegate { Kiosk.Call(shell.Controls.Find("offer.2", true)[0].Controls[0], "OnClick", EventArgs.Empty); });
+            Assert.Contains("BuyCard(2:1, ", kiosk.ServiceLog);
+
+            foreach (string text in new[] { "ChangeRoomLabel", "label4" })
+            {
+                bool answer = text == "ChangeRoomLabel";
+                Assert.True(kiosk.Ui(delegate
+                {
+                    Confirm dialog = new Confirm();
+                    dialog.Show();
+                    Transactions.TransacionConfirmed = !answer;
+                    Kiosk.Call(dialog.Controls.Find(text, true)[0], "OnClick", EventArgs.Empty);
+                    return dialog.IsDisposed && Transactions.TransacionConfirmed == answer;
+                }));
+            }
+        }
         [Fact]
         public void TouchingTheScreenClearsTheWarningAndRestartsALostReader()
         {

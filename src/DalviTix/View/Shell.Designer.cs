@@ -154,6 +154,7 @@ namespace DalviTix
             this.RechargeCardLabel.Name = "RechargeCardLabel";
             this.RechargeCardLabel.Size = new System.Drawing.Size(63, 20);
             this.RechargeCardLabel.Text = "RECARGAR";
+            this.RechargeCardLabel.Click += new System.EventHandler(this.RechargeCardOption_Click);
             // 
             // BuyCardOption
             // 
@@ -185,6 +186,7 @@ namespace DalviTix
             this.BuyCardLabel.Name = "BuyCardLabel";
             this.BuyCardLabel.Size = new System.Drawing.Size(63, 20);
             this.BuyCardLabel.Text = "COMPRAR";
+            this.BuyCardLabel.Click += new System.EventHandler(this.BuyCardOption_Click);
             // 
             // ReturnCardOption
             // 
@@ -216,6 +218,7 @@ namespace DalviTix
             this.ReturnCardLabel.Name = "ReturnCardLabel";
             this.ReturnCardLabel.Size = new System.Drawing.Size(63, 20);
             this.ReturnCardLabel.Text = "DEVOLVER";
+            this.ReturnCardLabel.Click += new System.EventHandler(this.ReturnCardOption_Click);
             // 
             // panelMenu
             // 
@@ -253,6 +256,7 @@ namespace DalviTix
             this.WarningText.Name = "WarningText";
             this.WarningText.Size = new System.Drawing.Size(230, 40);
             this.WarningText.Text = "Atención";
+            this.WarningText.Click += new System.EventHandler(this.Warning_Click);
             this.WarningText.TextAlign = System.Drawing.ContentAlignment.TopCenter;
             // 
             // panelRoom
@@ -305,6 +309,7 @@ namespace DalviTix
             this.PrintTicketLabel.Name = "PrintTicketLabel";
             this.PrintTicketLabel.Size = new System.Drawing.Size(68, 29);
             this.PrintTicketLabel.Text = "Impresión último tícket";
+            this.PrintTicketLabel.Click += new System.EventHandler(this.PrintTicketOption_Click);
             // 
             // ChangeRoomOption
             // 
@@ -328,6 +333,7 @@ namespace DalviTix
             this.ChangeRoomLabel.Name = "ChangeRoomLabel";
             this.ChangeRoomLabel.Size = new System.Drawing.Size(66, 29);
             this.ChangeRoomLabel.Text = "Cambiar habitación";
+            this.ChangeRoomLabel.Click += new System.EventHandler(this.ChangeRoomOption_Click);
             // 
             // VoidOption
             // 
@@ -350,6 +356,7 @@ namespace DalviTix
             this.label2.Name = "label2";
             this.label2.Size = new System.Drawing.Size(63, 24);
             this.label2.Text = "Histórico de tíckets";
+            this.label2.Click += new System.EventHandler(this.VoidOption_Click);
             // 
             // panelOfferSelected
             // 
@@ -376,6 +383,7 @@ namespace DalviTix
             this.helpLabel.Name = "helpLabel";
             this.helpLabel.Size = new System.Drawing.Size(18, 20);
             this.helpLabel.Text = "?";
+            this.helpLabel.Click += new System.EventHandler(this.help_Click);
             this.helpLabel.TextAlign = System.Drawing.ContentAlignment.TopCenter;
             // 
             // OfferDescription
@@ -451,6 +459,7 @@ namespace DalviTix
             this.ConfigurationLabel.Name = "ConfigurationLabel";
             this.ConfigurationLabel.Size = new System.Drawing.Size(65, 12);
             this.ConfigurationLabel.Text = "Configuración";
+            this.ConfigurationLabel.Click += new System.EventHandler(this.SettingOptions_Click);
             // 
             // Shell
             // 

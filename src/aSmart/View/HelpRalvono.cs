@@ -150,6 +150,7 @@ namespace DalviTix.View
             this.forwardText.Name = "forwardText";
             this.forwardText.Size = new Size(66, 15);
             this.forwardText.Text = "Adelante";
+            this.forwardText.Click += new EventHandler(this.ForwardHelp_Click);
             // 
             // BackHelp
             // 
@@ -170,6 +171,7 @@ namespace DalviTix.View
             this.backText.Name = "backText";
             this.backText.Size = new Size(66, 15);
             this.backText.Text = "Atrás";
+            this.backText.Click += new EventHandler(this.BackHelp_Click);
             // 
             // warning
             // 

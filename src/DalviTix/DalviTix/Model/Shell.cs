@@ -791,6 +791,7 @@ namespace DalviTix
             for (int i = 0; i < this.PacksControl.PacksNumber; i++)
             {
                 this.PacksControl.Packs[i].PackButton.Click += new EventHandler(ChangePack_Click);
+                this.PacksControl.Packs[i].PackButton.Controls[0].Click += new EventHandler(OptionText_Click);
                 this.panelMenu.Controls.Add(this.PacksControl.Packs[i].PackButton);
 
                 for (i2 = 0; i2 < this.PacksControl.Packs[i].Pages.Count(); i2++)
@@ -812,6 +813,8 @@ namespace DalviTix
                                 control.Click += new EventHandler(this.SelectOption_Click);
                                 break;
                         }
+                        foreach (Control text in control.Controls)
+                            text.Click += new EventHandler(OptionText_Click);
                         
                     }
                 }
@@ -854,6 +857,10 @@ namespace DalviTix
             DisplaySelectedOffer();
         }
 
+        private void OptionText_Click(Object sender, EventArgs e)
+        {
+            this.InvokeOnClick(((Control)sender).Parent, e);
+        }
         public void PageBack_Click(Object sender, EventArgs e)
         {
             Shell.inactivity = 0;

@@ -86,6 +86,7 @@ namespace DalviTix.View
             this.ChangeRoomLabel.Name = "ChangeRoomLabel";
             this.ChangeRoomLabel.Size = new System.Drawing.Size(66, 15);
             this.ChangeRoomLabel.Text = "Imprimir";
+            this.ChangeRoomLabel.Click += new System.EventHandler(this.PrintOption_Click);
             // 
             // CancelOption
             // 
@@ -107,6 +108,7 @@ namespace DalviTix.View
             this.label4.Name = "label4";
             this.label4.Size = new System.Drawing.Size(66, 15);
             this.label4.Text = "Cancelar";
+            this.label4.Click += new System.EventHandler(this.CancelOption_Click);
             // 
             // operationDetail
             // 
@@ -138,6 +140,7 @@ namespace DalviTix.View
             this.label1.Name = "label1";
             this.label1.Size = new System.Drawing.Size(66, 15);
             this.label1.Text = "Enviar";
+            this.label1.Click += new System.EventHandler(this.SendOption_Click);
             // 
             // mailInput
             // 
@@ -167,6 +170,7 @@ namespace DalviTix.View
             this.label3.Name = "label3";
             this.label3.Size = new System.Drawing.Size(66, 35);
             this.label3.Text = "Cambiar correo";
+            this.label3.Click += new System.EventHandler(this.MailOption_Click);
             // 
             // label5
             // 

@@ -80,6 +80,7 @@ namespace DalviTix.View
             ChangeRoomLabel.Name = "ChangeRoomLabel";
             ChangeRoomLabel.Size = new Size(66, 15);
             ChangeRoomLabel.Text = "Continuar";
+            ChangeRoomLabel.Click += new EventHandler(ConfirmOption_Click);
             // 
             // CancelOption
             // 
@@ -103,6 +104,7 @@ namespace DalviTix.View
             label4.Name = "label4";
             label4.Size = new Size(66, 15);
             label4.Text = "Cancelar";
+            label4.Click += new EventHandler(CancelOption_Click);
             // 
             // operationDetail
             // 
