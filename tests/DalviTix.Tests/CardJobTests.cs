@@ -329,6 +329,19 @@ namespace DalviTix.Tests
                 }));
             }
         }
+
+        [Fact]
+        public void ActiveCardWarnsOnlyWhenAnotherPackIsPicked()
+        {
+            Start();
+            BuyOnNewCard(2);
+
+            kiosk.Ui(delegate { shell.ChangePack_Click(shell.Controls.Find("0", true)[0], EventArgs.Empty); });
+            Assert.DoesNotContain("No se puede cambiar el paquete de ofertas", messages);
+
+            kiosk.Ui(delegate { shell.ChangePack_Click(shell.Controls.Find("1", true)[0], EventArgs.Empty); });
+            Assert.Equal("No se puede cambiar el paquete de ofertas", messages.Last());
+        }
         [Fact]
         public void TouchingTheScreenClearsTheWarningAndRestartsALostReader()
         {

@@ -772,7 +772,7 @@ namespace DalviTix
 
             if (InsertedCard && Transactions.CurrentPaymentObject.Active)
             {
-                if ((CardReader.CurrentCard.PackTypeAt.ToString() != pack.Name) &&
+                if ((this.PacksControl.GetPosition(CardReader.CurrentCard.PackTypeAt).ToString() != pack.Name) &&
                     (Transactions.CurrentOperation != OperationTypes.BuyCard) &&
                     (this.PacksControl.GetPosition(Convert.ToInt32(CardReader.CurrentCard.PackTypeAt)) != -1))
                 {
