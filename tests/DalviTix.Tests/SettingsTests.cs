@@ -135,6 +135,15 @@ namespace DalviTix.Tests
 
             Assert.Equal("Tarjeta generada. Retírela del lector.", kiosk.Ui(() => Kiosk.Text(settings, "labelInfo")));
             Assert.Equal("000102030405060708090A0B0CD27600", BitConverter.ToString(File.ReadAllBytes(kiosk.CardFile), 8, 16).Replace("-", ""));
+
+            byte[] master = File.ReadAllBytes(kiosk.CardFile);
+            kiosk.RemoveCard(shell);
+            File.WriteAllBytes(kiosk.CardFile, master);
+            kiosk.Tick(shell);
+            kiosk.Ui(delegate { shell.SelectOption_Click(shell.Controls.Find("offer.2", true)[0], EventArgs.Empty); });
+            Assert.StartsWith("Tarjeta incorrecta.", kiosk.Ui(() => Kiosk.Text(shell, "WarningText")));
+            Assert.DoesNotContain("BuyCard(", kiosk.ServiceLog);
+            Assert.Equal(master, File.ReadAllBytes(kiosk.CardFile));
         }
 
         [Fact]

@@ -437,7 +437,11 @@ namespace DalviTix
                 }
 
                 if (CardReader.CurrentCard.IcIdentifierS.Equals("000102030405060708090A0B0CD27600"))
+                {
+                    this.LockedCard = true;
                     this.WarningMessage("Tarjeta incorrecta. Con esta tarjeta no pueden realizarse ni compras ni recargas.", MessageType.Error);
+                    return;
+                }
 
 
                 if (CardReader.CurrentCard.IsNewCard())
