@@ -120,16 +120,19 @@ namespace DalviTix.Tests
         [Fact]
         public void MasterCardIsWrittenOnTheNextCardAfterThePassword()
         {
-            shell = kiosk.StartKiosk();
+            kiosk.Reset();
+            File.WriteAllText(Path.Combine(Kiosk.Bin, "custom.xml"), "<root><master>2468</master></root>");
+            shell = kiosk.OpenShell();
+            kiosk.Tick(shell, 3);
             Settings settings = OpenSettings();
             TextBox password = Control<TextBox>(settings, "introPasswordMaster");
 
             Click(settings, "OptionGenMasterCard_Click");
-            kiosk.Ui(delegate { password.Text = "123"; Kiosk.Call(settings, "introPasswordMaster_KeyPress", password, new KeyPressEventArgs('\r')); });
+            kiosk.Ui(delegate { password.Text = "1234567890"; Kiosk.Call(settings, "introPasswordMaster_KeyPress", password, new KeyPressEventArgs('\r')); });
             Assert.Equal("La contraseña es incorrecta", kiosk.Ui(() => Kiosk.Text(settings, "labelInfo")));
 
             Click(settings, "OptionGenMasterCard_Click");
-            kiosk.Ui(delegate { password.Text = "1234567890"; Kiosk.Call(settings, "introPasswordMaster_KeyPress", password, new KeyPressEventArgs('\r')); });
+            kiosk.Ui(delegate { password.Text = "2468"; Kiosk.Call(settings, "introPasswordMaster_KeyPress", password, new KeyPressEventArgs('\r')); });
             kiosk.InsertBlankCard(shell);
             Click(settings, "oClock_Tick");
 

@@ -320,6 +320,10 @@ namespace DalviTix.Model
                 if(wifi != null)
                     Custom.WifiOn = Convert.ToInt32(wifi.InnerText.ToString());
 
+                XmlNode master = xmlDoc.GetElementsByTagName("master")[0];
+                if (master != null)
+                    Custom.MasterPassword = master.InnerText.ToString();
+
                 return true;
             }
             return false;

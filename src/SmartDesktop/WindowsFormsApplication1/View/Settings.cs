@@ -311,7 +311,7 @@ namespace DalviTix.View
             if (introPasswordMaster.Text.ToString() != string.Empty)
             {
                 string userPassword = introPasswordMaster.Text.ToString();
-                string masterPass = "1234567890";
+                string masterPass = Configuration.Custom.MasterPassword;
 
                 if (userPassword != masterPass)
                 {
