@@ -24,7 +24,7 @@ namespace DalviTix
         public Steps CurrentStep;
         private CardDispenser CardReader;
 
-        private Timer oooClock;
+        private Timer oClock;
         public static int inactivity = 0;
 
         #region Packs
@@ -36,7 +36,7 @@ namespace DalviTix
             private Panel[] OffersPanels;
             private int tickHideWarningCounter = 0;
             private DataView firstView;
-            private PacksControler PacksControl;
+            private PacksControler PacksControler;
         #endregion
 
         public Printer printer = new Printer();
@@ -81,11 +81,11 @@ namespace DalviTix
             else
                 FillGrid();
 
-            oooClock = new Timer();
-            oooClock.Interval = 500;
-            oooClock.Enabled = false;
-            oooClock.Tick += new EventHandler(oooClock_Tick);
-            oooClock.Enabled = true;
+            oClock = new Timer();
+            oClock.Interval = 500;
+            oClock.Enabled = false;
+            oClock.Tick += new EventHandler(oClock_Tick);
+            oClock.Enabled = true;
         }
         private void FillGridWithoutRooms()
         {
@@ -169,7 +169,7 @@ namespace DalviTix
             }
 
 
-            this.PacksControl = new PacksControler();
+            this.PacksControler = new PacksControler();
             PrepareDisplayPacks();
             DisplayPack(0);
 
@@ -226,7 +226,7 @@ namespace DalviTix
         }
         #endregion
 
-        void oooClock_Tick(object sender, EventArgs e)
+        void oClock_Tick(object sender, EventArgs e)
         {
             ConnectView c;
             SetupView s;
@@ -330,7 +330,7 @@ namespace DalviTix
 
                         if (Configuration.CheckLastChange())
                         {
-                            this.PacksControl = new PacksControler();
+                            this.PacksControler = new PacksControler();
                             PrepareDisplayPacks();
                             DisplayPack(0);
                         }
@@ -473,7 +473,7 @@ namespace DalviTix
 
                         if (Transactions.CurrentPaymentObject.Active)
                         {
-                            Transactions.CurrentPaymentObject.Active = (PacksControl.GetPosition(Convert.ToInt32(CardReader.CurrentCard.PackTypeAt)) > -1 ? true : false);
+                            Transactions.CurrentPaymentObject.Active = (PacksControler.GetPosition(Convert.ToInt32(CardReader.CurrentCard.PackTypeAt)) > -1 ? true : false);
 
                             if (Transactions.CurrentPaymentObject.Active)
                             {
@@ -610,7 +610,7 @@ namespace DalviTix
         {
             Transactions.TransacionConfirmed = false;
 
-            int p = PacksControl.GetPosition(CardReader.CurrentCard.PackTypeAt);
+            int p = PacksControler.GetPosition(CardReader.CurrentCard.PackTypeAt);
 
             DisplayPack(p);
             ChangeStep(Steps.Alfa);
@@ -776,9 +776,9 @@ namespace DalviTix
 
             if (InsertedCard && Transactions.CurrentPaymentObject.Active)
             {
-                if ((this.PacksControl.GetPosition(CardReader.CurrentCard.PackTypeAt).ToString() != pack.Name) &&
+                if ((this.PacksControler.GetPosition(CardReader.CurrentCard.PackTypeAt).ToString() != pack.Name) &&
                     (Transactions.CurrentOperation != OperationTypes.BuyCard) &&
-                    (this.PacksControl.GetPosition(Convert.ToInt32(CardReader.CurrentCard.PackTypeAt)) != -1))
+                    (this.PacksControler.GetPosition(Convert.ToInt32(CardReader.CurrentCard.PackTypeAt)) != -1))
                 {
                     WarningMessage("No se puede cambiar el paquete de ofertas", MessageType.Warning);
                     return;
@@ -792,18 +792,18 @@ namespace DalviTix
             this.panelMenu.Controls.Clear();
             int i2;
 
-            for (int i = 0; i < this.PacksControl.PacksNumber; i++)
+            for (int i = 0; i < this.PacksControler.PacksNumber; i++)
             {
-                this.PacksControl.Packs[i].PackButton.Click += new EventHandler(ChangePack_Click);
-                this.PacksControl.Packs[i].PackButton.Controls[0].Click += new EventHandler(OptionText_Click);
-                this.panelMenu.Controls.Add(this.PacksControl.Packs[i].PackButton);
+                this.PacksControler.Packs[i].PackButton.Click += new EventHandler(ChangePack_Click);
+                this.PacksControler.Packs[i].PackButton.Controls[0].Click += new EventHandler(OptionText_Click);
+                this.panelMenu.Controls.Add(this.PacksControler.Packs[i].PackButton);
 
-                for (i2 = 0; i2 < this.PacksControl.Packs[i].Pages.Count(); i2++)
+                for (i2 = 0; i2 < this.PacksControler.Packs[i].Pages.Count(); i2++)
                 {
-                    this.PacksControl.Packs[i].Pages[i2].Visible = false;
-                    this.panelMenu.Controls.Add(this.PacksControl.Packs[i].Pages[i2]);
+                    this.PacksControler.Packs[i].Pages[i2].Visible = false;
+                    this.panelMenu.Controls.Add(this.PacksControler.Packs[i].Pages[i2]);
 
-                    foreach (Panel control in this.PacksControl.Packs[i].Pages[i2].Controls)
+                    foreach (Panel control in this.PacksControler.Packs[i].Pages[i2].Controls)
                     {
                         switch (control.Name)
                         {
@@ -834,14 +834,14 @@ namespace DalviTix
             {
                 if (Transactions.CurrentPaymentObject.Active)
                 {
-                    int p = PacksControl.GetPosition(CardReader.CurrentCard.PackTypeAt);
+                    int p = PacksControler.GetPosition(CardReader.CurrentCard.PackTypeAt);
 
                     if (p != -1)
                         pack = p;
                 }
                 else
                 {
-                    if (this.PacksControl.CurrentPackNumber != pack)
+                    if (this.PacksControler.CurrentPackNumber != pack)
                     {
                         this.offerSelected = -1;
                         Transactions.CurrentPaymentObject.OfferId = 0;
@@ -849,14 +849,14 @@ namespace DalviTix
                 }
             }
 
-            for (int i = 0; i < this.PacksControl.PacksNumber; i++)
+            for (int i = 0; i < this.PacksControler.PacksNumber; i++)
             {
-                this.PacksControl.Packs[i].Pages[0].Visible = (i == pack) ? true : false;
-                this.PacksControl.Packs[i].CurrentPage = 0;
-                this.PacksControl.Packs[i].PackButton.BackColor = (i == pack) ? Color.DarkGray : Color.DimGray;
+                this.PacksControler.Packs[i].Pages[0].Visible = (i == pack) ? true : false;
+                this.PacksControler.Packs[i].CurrentPage = 0;
+                this.PacksControler.Packs[i].PackButton.BackColor = (i == pack) ? Color.DarkGray : Color.DimGray;
             }
 
-            this.PacksControl.CurrentPackNumber = pack;
+            this.PacksControler.CurrentPackNumber = pack;
 
             DisplaySelectedOffer();
         }
@@ -869,13 +869,13 @@ namespace DalviTix
         {
             Shell.inactivity = 0;
 
-            this.PacksControl.Packs[this.PacksControl.CurrentPackNumber].ViewPagePrevious();
+            this.PacksControler.Packs[this.PacksControler.CurrentPackNumber].ViewPagePrevious();
         }
         public void PageForward_Click(Object sender, EventArgs e)
         {
             Shell.inactivity = 0;
 
-            this.PacksControl.Packs[this.PacksControl.CurrentPackNumber].ViewPageFollowing();
+            this.PacksControler.Packs[this.PacksControler.CurrentPackNumber].ViewPageFollowing();
         }
 
         private bool ErrorPackType()
@@ -1220,7 +1220,7 @@ namespace DalviTix
 
             return true;
         }
-        private bool ReturnCardCard()
+        private bool ReturnCard()
         {
             if (!InsertedCard || LockedCard)
                 return false;
@@ -1420,7 +1420,7 @@ namespace DalviTix
                 this.WarningMessage("Conectando con el servicio de datos...", MessageType.Warning);
 
             Shell.inactivity = 0;
-            this.ReturnCardCard();
+            this.ReturnCard();
 
             this.ChangeStep(Steps.Nothing);
             this.WarningMessage("Devolución realizada. Retire la tarjeta", MessageType.Ok);
@@ -1442,7 +1442,7 @@ namespace DalviTix
             this.WarningMessage("Conectando con el servicio de datos...", MessageType.Warning);
 
             Shell.inactivity = 0;
-            this.ReturnCardCard();
+            this.ReturnCard();
 
             this.ChangeStep(Steps.Nothing);
 

@@ -11,9 +11,9 @@ namespace DalviTix.View
 
         private Label operationTitle;
         private Panel ConfirmOption;
-        private Label ChangeRoomLabel;
+        private Label ConfirmLabel;
         private Panel CancelOption;
-        private Label label4;
+        private Label CancelLabel;
         private ListBox operationDetail;
         private Label warning;
 
@@ -40,9 +40,9 @@ namespace DalviTix.View
         {
             operationTitle = new Label();
             ConfirmOption = new Panel();
-            ChangeRoomLabel = new Label();
+            ConfirmLabel = new Label();
             CancelOption = new Panel();
-            label4 = new Label();
+            CancelLabel = new Label();
             operationDetail = new ListBox();
             warning = new Label();
             ConfirmOption.SuspendLayout();
@@ -64,23 +64,23 @@ namespace DalviTix.View
                                                     | AnchorStyles.Right));
             ConfirmOption.BackColor = Color.FromArgb(((Int32) (((Byte) (87)))), ((Int32) (((Byte) (214)))),
                                                      ((Int32) (((Byte) (41)))));
-            ConfirmOption.Controls.Add(ChangeRoomLabel);
+            ConfirmOption.Controls.Add(ConfirmLabel);
             ConfirmOption.Location = new Point(130, 141);
             ConfirmOption.Name = "ConfirmOption";
             ConfirmOption.Size = new Size(100, 42);
             ConfirmOption.Click += new EventHandler(ConfirmOption_Click);
             // 
-            // ChangeRoomLabel
+            // ConfirmLabel
             // 
-            ChangeRoomLabel.BackColor = Color.FromArgb(((Int32) (((Byte) (87)))), ((Int32) (((Byte) (214)))),
+            ConfirmLabel.BackColor = Color.FromArgb(((Int32) (((Byte) (87)))), ((Int32) (((Byte) (214)))),
                                                        ((Int32) (((Byte) (41)))));
-            ChangeRoomLabel.Font = new Font("Tahoma", 8F, FontStyle.Regular);
-            ChangeRoomLabel.ForeColor = Color.Black;
-            ChangeRoomLabel.Location = new Point(5, 5);
-            ChangeRoomLabel.Name = "ChangeRoomLabel";
-            ChangeRoomLabel.Size = new Size(66, 15);
-            ChangeRoomLabel.Text = "Continuar";
-            ChangeRoomLabel.Click += new EventHandler(ConfirmOption_Click);
+            ConfirmLabel.Font = new Font("Tahoma", 8F, FontStyle.Regular);
+            ConfirmLabel.ForeColor = Color.Black;
+            ConfirmLabel.Location = new Point(5, 5);
+            ConfirmLabel.Name = "ConfirmLabel";
+            ConfirmLabel.Size = new Size(66, 15);
+            ConfirmLabel.Text = "Continuar";
+            ConfirmLabel.Click += new EventHandler(ConfirmOption_Click);
             // 
             // CancelOption
             // 
@@ -88,23 +88,23 @@ namespace DalviTix.View
                                                    | AnchorStyles.Right));
             CancelOption.BackColor = Color.FromArgb(((Int32) (((Byte) (231)))), ((Int32) (((Byte) (76)))),
                                                     ((Int32) (((Byte) (60)))));
-            CancelOption.Controls.Add(label4);
+            CancelOption.Controls.Add(CancelLabel);
             CancelOption.Location = new Point(8, 141);
             CancelOption.Name = "CancelOption";
             CancelOption.Size = new Size(100, 42);
             CancelOption.Click += new EventHandler(CancelOption_Click);
             // 
-            // label4
+            // CancelLabel
             // 
-            label4.BackColor = Color.FromArgb(((Int32) (((Byte) (231)))), ((Int32) (((Byte) (76)))),
+            CancelLabel.BackColor = Color.FromArgb(((Int32) (((Byte) (231)))), ((Int32) (((Byte) (76)))),
                                               ((Int32) (((Byte) (60)))));
-            label4.Font = new Font("Tahoma", 8F, FontStyle.Regular);
-            label4.ForeColor = Color.Black;
-            label4.Location = new Point(5, 5);
-            label4.Name = "label4";
-            label4.Size = new Size(66, 15);
-            label4.Text = "Cancelar";
-            label4.Click += new EventHandler(CancelOption_Click);
+            CancelLabel.Font = new Font("Tahoma", 8F, FontStyle.Regular);
+            CancelLabel.ForeColor = Color.Black;
+            CancelLabel.Location = new Point(5, 5);
+            CancelLabel.Name = "CancelLabel";
+            CancelLabel.Size = new Size(66, 15);
+            CancelLabel.Text = "Cancelar";
+            CancelLabel.Click += new EventHandler(CancelOption_Click);
             // 
             // operationDetail
             // 

@@ -66,16 +66,16 @@ namespace DalviTix.View
         private bool GetData()
         {
             string path = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
-            string file1 = Path.Combine(path, "helpRooms.xml");
-            string file2 = Path.Combine(path, "help.xml");
-            string file3 = Configuration.WithRooms == 1 ? file1 : file2;
-			      fileExist = File.Exists(file3);
+            string fileWithRooms = Path.Combine(path, "helpRooms.xml");
+            string fileWithoutRooms = Path.Combine(path, "help.xml");
+            string fileHelp = Configuration.WithRooms == 1 ? fileWithRooms : fileWithoutRooms;
+			      fileExist = File.Exists(fileHelp);
             if (fileExist)
             {
                 try
                 {
                     DataManual = new DataSet();
-                    DataManual.ReadXml(file3);
+                    DataManual.ReadXml(fileHelp);
                     this.NumPages = DataManual.Tables[0].Rows.Count;
                     return true;
                 }

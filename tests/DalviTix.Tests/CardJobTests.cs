@@ -316,9 +316,9 @@ namespace DalviTix.Tests
             kiosk.Ui(delegate { Kiosk.Call(shell.Controls.Find("offer.2", true)[0].Controls[0], "OnClick", EventArgs.Empty); });
             Assert.Contains("BuyCard(2:1, ", kiosk.ServiceLog);
 
-            foreach (string text in new[] { "ChangeRoomLabel", "label4" })
+            foreach (string text in new[] { "ConfirmLabel", "CancelLabel" })
             {
-                bool answer = text == "ChangeRoomLabel";
+                bool answer = text == "ConfirmLabel";
                 Assert.True(kiosk.Ui(delegate
                 {
                     Confirm dialog = new Confirm();

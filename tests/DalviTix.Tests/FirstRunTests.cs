@@ -35,7 +35,7 @@ namespace DalviTix.Tests
             Assert.Equal("2:1", ini.GetElementsByTagName("customer")[0].InnerText);
             Assert.Null(OpenSetupView());
             Assert.True(Kiosk.Field<bool>(shell, "DataLoaded"));
-            Assert.Equal(3, Kiosk.Field<PacksControler>(shell, "PacksControl").PacksNumber);
+            Assert.Equal(3, Kiosk.Field<PacksControler>(shell, "PacksControler").PacksNumber);
             Assert.Equal("Introduzca una tarjeta", kiosk.Ui(() => Kiosk.Text(shell, "RoomInCard")));
         }
 

@@ -167,7 +167,7 @@ namespace DalviTix.Tests
             {
                 Shell shell = new Shell();
                 shell.Show();
-                Field<System.Windows.Forms.Timer>(shell, "oooClock").Enabled = false;
+                Field<System.Windows.Forms.Timer>(shell, "oClock").Enabled = false;
                 return shell;
             });
         }
@@ -184,7 +184,7 @@ namespace DalviTix.Tests
         public void Tick(Shell shell, int times = 1)
         {
             for (int i = 0; i < times; i++)
-                Ui(delegate { Call(shell, "oooClock_Tick", shell, EventArgs.Empty); });
+                Ui(delegate { Call(shell, "oClock_Tick", shell, EventArgs.Empty); });
         }
 
         public string CardFile
