@@ -128,7 +128,7 @@ namespace DalviTix.Model
 			ConexionStatus = DrvIccIoControl( m_idIccDev, ICC_CARD_STATUS, temp1, iLen, temp, (uint)temp.Length, ref dwLength);
 
 			byte b = CardStatusMemo = temp[1];
-			if ((b & (byte)0x04) == 0)												// statement 00000100b
+			if ((b & 0x04) == 0)												// statement 00000100b
 				return false;																// Return false if bit is not set
 			
 			return true;																// Return true if bit is set
@@ -203,9 +203,9 @@ namespace DalviTix.Model
 			// Buffer to card
 			iLen = 0;
 			temp1[iLen++] = (byte)m_iIccSlotIdx;
-			temp1[iLen++] = (byte)(0x05);
+			temp1[iLen++] = 0x05;
 			temp1[iLen++] = 0;
-			temp1[iLen++] = (byte)(0xB0);					// Version es la primera byte dentro del mapa de la tarjeta
+			temp1[iLen++] = 0xB0;					// Version es la primera byte dentro del mapa de la tarjeta
 			temp1[iLen++] = 0;
 			temp1[iLen++] = 0;
 			temp1[iLen++] = 0x40;							// leemos 64 bytes	
@@ -213,8 +213,8 @@ namespace DalviTix.Model
 			DrvIccIoControl(m_idIccDev, ICC_EXCHANGE_APDU, temp1, iLen, temp, 64, ref dwLength);
 			if (dwLength >= 3)
 			{
-				SW1 = (byte)temp[dwLength - 2];
-				SW2 = (byte)temp[dwLength - 1];
+				SW1 = temp[dwLength - 2];
+				SW2 = temp[dwLength - 1];
 
 				Status = (SW1 << 8 | SW2);
 
@@ -237,8 +237,6 @@ namespace DalviTix.Model
 
 		public bool CardWrite()
 		{
-			byte[] exCard;
-
 			// Reset Status
 			dwLength = 0;
 			// buffer clean
@@ -248,8 +246,8 @@ namespace DalviTix.Model
 			// Buffer to card
 			iLen = 0;
 			temp1[iLen++] = (byte)m_iIccSlotIdx;
-			temp1[iLen++] = (byte)(0x00);
-			temp1[iLen++] = (byte)(0xD0);					// Version es la primera byte dentro del mapa de la tarjeta
+			temp1[iLen++] = 0x00;
+			temp1[iLen++] = 0xD0;					// Version es la primera byte dentro del mapa de la tarjeta
 			temp1[iLen++] = 0;
 			temp1[iLen++] = 0;
 			temp1[iLen++] = 0x40;							// Escribimos 64 bytes	
@@ -265,18 +263,13 @@ namespace DalviTix.Model
 			DrvIccIoControl(m_idIccDev, ICC_ISO_INPUT, temp1, iLen, temp, 0, ref dwLength);
 			if (dwLength >= 3)
 			{
-				SW1 = (byte)temp[dwLength - 2];
-				SW2 = (byte)temp[dwLength - 1];
+				SW1 = temp[dwLength - 2];
+				SW2 = temp[dwLength - 1];
 
 				Status = (SW1 << 8 | SW2);
 
 				if (Status == 0x9000)					// statement OK
 				{
-					// Attention!!! Start on index 1
-					// copy to external class
-					exCard = new byte[64];
-					
-					Array.Copy(temp, 1, exCard, 0, 64);
 					return true;
 				}
 				else
@@ -298,8 +291,8 @@ namespace DalviTix.Model
 			// Buffer to card
 			iLen = 0;
 			temp1[iLen++] = (byte)m_iIccSlotIdx;
-			temp1[iLen++] = (byte)(0x00);
-			temp1[iLen++] = (byte)(0xD0);					// Version es la primera byte dentro del mapa de la tarjeta
+			temp1[iLen++] = 0x00;
+			temp1[iLen++] = 0xD0;					// Version es la primera byte dentro del mapa de la tarjeta
 			temp1[iLen++] = 0xC0;
 			temp1[iLen++] = 0x01;
 			temp1[iLen++] = 0x03;							// Escribimos 3 bytes	
@@ -311,8 +304,8 @@ namespace DalviTix.Model
 			DrvIccIoControl(m_idIccDev, ICC_ISO_INPUT, temp1, iLen, temp, 0, ref dwLength);
 			if (dwLength >= 3)
 			{
-				SW1 = (byte)temp[dwLength - 2];
-				SW2 = (byte)temp[dwLength - 1];
+				SW1 = temp[dwLength - 2];
+				SW2 = temp[dwLength - 1];
 
 				Status = (SW1 << 8 | SW2);
 
@@ -364,9 +357,9 @@ namespace DalviTix.Model
 
 			iLen = 0;
 			temp1[iLen++] = (byte)m_iIccSlotIdx;
-			temp1[iLen++] = (byte)(0x08);
+			temp1[iLen++] = 0x08;
 			temp1[iLen++] = 0x00;
-			temp1[iLen++] = (byte)(0x20);					// Version
+			temp1[iLen++] = 0x20;					// Version
 			temp1[iLen++] = 0x00;
 			temp1[iLen++] = 0x00;
 			temp1[iLen++] = 0x03;							// 3 bytes
@@ -378,8 +371,8 @@ namespace DalviTix.Model
 			DrvIccIoControl(m_idIccDev, ICC_EXCHANGE_APDU, temp1, iLen, temp, (byte)temp.Length, ref dwLength);
 			if (dwLength >= 3)
 			{
-				SW1 = (byte)temp[dwLength - 2];
-				SW2 = (byte)temp[dwLength - 1];
+				SW1 = temp[dwLength - 2];
+				SW2 = temp[dwLength - 1];
 
 				Status = (SW1 << 8 | SW2);
 
@@ -410,7 +403,6 @@ namespace DalviTix.Model
 			int index, length = 0;
 			int total_len, saved_total_len;
 			int checksum;
-			bool Success = false;
 			bool bRet_write_file;
 			String strDiagnoseMessage;
 			System.Text.ASCIIEncoding Ascii = new System.Text.ASCIIEncoding();
@@ -426,7 +418,7 @@ namespace DalviTix.Model
 				{
 					case ICC_FIRMWARE_VERSION:
 						buff[total_len++] = 66;													// SYN Syncronization char
-						buff[total_len++] = (byte)m_bSeq; m_bSeq ^= 64;							// Sequence
+						buff[total_len++] = m_bSeq; m_bSeq ^= 64;							// Sequence
 						buff[total_len++] = 5;													// LEN Length of data
 
 						Array.Copy(Ascii.GetBytes("\x22\x05\x3F\xE0\x10"), 0, buff, total_len, 5);		// Data
@@ -436,42 +428,42 @@ namespace DalviTix.Model
 						nBytesToWrite = total_len;
 						// checksum
 						for (ii = 0, checksum = 0; ii < nBytesToWrite; ii++)
-							checksum ^= (int)buff[ii];
+							checksum ^= buff[ii];
 						buff[total_len++] = (byte)checksum;										// Checksum
 						//
 						nBytesToWrite += 1;
 						break;
 					case ICC_POWER_UP:
 						buff[total_len++] = 66;													// SYN Syncronization char
-						buff[total_len++] = (byte)m_bSeq; m_bSeq ^= 64;							// Sequence
+						buff[total_len++] = m_bSeq; m_bSeq ^= 64;							// Sequence
 						buff[total_len++] = 1;													// LEN Length of data
 						buff[total_len++] = (byte)(pInBuf[0] == 0 ? 0x12 : 0x1A);				// DATA [0] Smart Card Identifier
 						//
 						nBytesToWrite = total_len;
 						// checksum
 						for (ii = 0, checksum = 0; ii < nBytesToWrite; ii++)
-							checksum ^= (int)buff[ii];
+							checksum ^= buff[ii];
 						buff[total_len++] = (byte)checksum;										// Checksum
 						//
 						nBytesToWrite += 1;
 						break;
 					case ICC_POWER_DOWN:
 						buff[total_len++] = 66;													// SYN Syncronization char
-						buff[total_len++] = (byte)m_bSeq; m_bSeq ^= 64;							// Sequence
+						buff[total_len++] = m_bSeq; m_bSeq ^= 64;							// Sequence
 						buff[total_len++] = 1;													// LEN Length of data
 						buff[total_len++] = (byte)(pInBuf[0] == 0 ? 0x11 : 0x19);				// DATA [0] Smart Card Identifier
 						//
 						nBytesToWrite = total_len;
 						// checksum
 						for (ii = 0, checksum = 0; ii < nBytesToWrite; ii++)
-							checksum ^= (int)buff[ii];
+							checksum ^= buff[ii];
 						buff[total_len++] = (byte)checksum;										// Checksum
 						//
 						nBytesToWrite += 1;
 						break;
 					case ICC_DEFINE_MAIN_CARD_TYPE:
 						buff[total_len++] = 66;													// SYN Syncronization char
-						buff[total_len++] = (byte)m_bSeq; m_bSeq ^= 64;							// Sequence
+						buff[total_len++] = m_bSeq; m_bSeq ^= 64;							// Sequence
 						buff[total_len++] = 3;													// LEN Length of data
 						buff[total_len++] = 0x17;												// DATA [0] Smart Card definition command
 						buff[total_len++] = pInBuf[0];											// DATA [1] Smart Card Number
@@ -480,14 +472,14 @@ namespace DalviTix.Model
 						nBytesToWrite = total_len;
 						// checksum
 						for (ii = 0, checksum = 0; ii < nBytesToWrite; ii++)
-							checksum ^= (int)buff[ii];
+							checksum ^= buff[ii];
 						buff[total_len++] = (byte)checksum;										// Checksum
 						//
 						nBytesToWrite += 1;
 						break;
 					case ICC_DEFINE_AUXILIARY_CARD_TYPE:
 						buff[total_len++] = 66;													// SYN Syncronization char
-						buff[total_len++] = (byte)m_bSeq; m_bSeq ^= 64;							// Sequence
+						buff[total_len++] = m_bSeq; m_bSeq ^= 64;							// Sequence
 						buff[total_len++] = 3;													// LEN Length of data
 						buff[total_len++] = 0x1F;												// DATA [0] Auxiliary Smart Card definition command
 						buff[total_len++] = pInBuf[0];											// DATA [1] Va
@@ -496,14 +488,14 @@ namespace DalviTix.Model
 						nBytesToWrite = total_len;
 						// checksum
 						for (ii = 0, checksum = 0; ii < nBytesToWrite; ii++)
-							checksum ^= (int)buff[ii];
+							checksum ^= buff[ii];
 						buff[total_len++] = (byte)checksum;										// Checksum
 						//
 						nBytesToWrite += 1;
 						break;
 					case ICC_SET_OPERATING_MODE:
 						buff[total_len++] = 66;													// SYN Syncronization char
-						buff[total_len++] = (byte)m_bSeq; m_bSeq ^= 64;							// Sequence
+						buff[total_len++] = m_bSeq; m_bSeq ^= 64;							// Sequence
 						buff[total_len++] = 3;													// LEN Length of data
 						buff[total_len++] = 0x17;												// DATA [0] Smart Card definition command
 						buff[total_len++] = 0;													// DATA [1] Smart Card Number
@@ -512,14 +504,14 @@ namespace DalviTix.Model
 						nBytesToWrite = total_len;
 						// checksum
 						for (ii = 0, checksum = 0; ii < nBytesToWrite; ii++)
-							checksum ^= (int)buff[ii];
+							checksum ^= buff[ii];
 						buff[total_len++] = (byte)checksum;										// Checksum
 						//
 						nBytesToWrite += 1;
 						break;
 					case ICC_CHANGE_CARD_PARAMETERS:
 						buff[total_len++] = 66;													// SYN Syncronization char
-						buff[total_len++] = (byte)m_bSeq; m_bSeq ^= 64;							// Sequence
+						buff[total_len++] = m_bSeq; m_bSeq ^= 64;							// Sequence
 						buff[total_len++] = 6;													// LEN Length of data
 						buff[total_len++] = (byte)(pInBuf[0] == 0 ? 0x12 : 0x1A);				// DATA [0] Smart Card Identifier
 						for (ii = 0; ii < 5; ii++)													// DATA [ 1 .. 5] Copy flags, I/O mode, Fi, D and TCCK
@@ -528,7 +520,7 @@ namespace DalviTix.Model
 						nBytesToWrite = total_len;
 						// checksum
 						for (ii = 0, checksum = 0; ii < nBytesToWrite; ii++)
-							checksum ^= (int)buff[ii];
+							checksum ^= buff[ii];
 						buff[total_len++] = (byte)checksum;										// Checksum
 						//
 						nBytesToWrite += 1;
@@ -536,7 +528,7 @@ namespace DalviTix.Model
 					case ICC_ISO_OUTPUT:
 					case ICC_ISO_OUTPUT_LE:
 						buff[total_len++] = 66;													// SYN Syncronization char
-						buff[total_len++] = (byte)m_bSeq; m_bSeq ^= 64;							// Sequence
+						buff[total_len++] = m_bSeq; m_bSeq ^= 64;							// Sequence
 						buff[total_len++] = (byte)(dwIoControlCode == ICC_ISO_OUTPUT_LE ? 7 : 6);	// LEN Length of data
 						//
 						for (ii = 0; ii < 5; ii++)													// DATA [ 0 .. 4] CLA, INS, P1, P2 and Lc 
@@ -547,14 +539,14 @@ namespace DalviTix.Model
 						nBytesToWrite = total_len;
 						// checksum
 						for (ii = 0, checksum = 0; ii < nBytesToWrite; ii++)
-							checksum ^= (int)buff[ii];
+							checksum ^= buff[ii];
 						buff[total_len++] = (byte)checksum;										// Checksum
 						//
 						nBytesToWrite += 1;
 						break;
 					case ICC_ISO_INPUT:
 						buff[total_len++] = 66;													// SYN Syncronization char
-						buff[total_len++] = (byte)m_bSeq; m_bSeq ^= 64;							// Sequence
+						buff[total_len++] = m_bSeq; m_bSeq ^= 64;							// Sequence
 
 						nBytesAvailable = pInBuf[5];											// Save number of data bytes
 						buff[total_len++] = (byte)(nBytesAvailable + 6);						// Add them to Len
@@ -568,14 +560,14 @@ namespace DalviTix.Model
 						nBytesToWrite = total_len;
 						// checksum
 						for (ii = 0, checksum = 0; ii < nBytesToWrite; ii++)
-							checksum ^= (int)buff[ii];
+							checksum ^= buff[ii];
 						buff[total_len++] = (byte)checksum;										// Checksum
 						//
 						nBytesToWrite += 1;
 						break;
 					case ICC_EXCHANGE_APDU:
 						buff[total_len++] = 66;													// SYN Syncronization char
-						buff[total_len++] = (byte)m_bSeq; m_bSeq ^= 64;							// Sequence
+						buff[total_len++] = m_bSeq; m_bSeq ^= 64;							// Sequence
 
 						nBytesAvailable = pInBuf[1];											// Save number of data bytes
 						buff[total_len++] = (byte)(nBytesAvailable + 1);						// Add them to Len
@@ -587,28 +579,28 @@ namespace DalviTix.Model
 						nBytesToWrite = total_len;
 						// checksum
 						for (ii = 0, checksum = 0; ii < nBytesToWrite; ii++)
-							checksum ^= (int)buff[ii];
+							checksum ^= buff[ii];
 						buff[total_len++] = (byte)checksum;										// Checksum
 						//
 						nBytesToWrite += 1;
 						break;
 					case ICC_CARD_STATUS:
 						buff[total_len++] = 66;													// SYN Syncronization char
-						buff[total_len++] = (byte)m_bSeq; m_bSeq ^= 64;							// Sequence
+						buff[total_len++] = m_bSeq; m_bSeq ^= 64;							// Sequence
 						buff[total_len++] = 1;													// LEN Length of data
 						buff[total_len++] = (byte)(pInBuf[0] == 0 ? 0x17 : 0x1F);				// DATA [0] Smart Card Identifier
 						//
 						nBytesToWrite = total_len;
 						// checksum
 						for (ii = 0, checksum = 0; ii < nBytesToWrite; ii++)
-							checksum ^= (int)buff[ii];
+							checksum ^= buff[ii];
 						buff[total_len++] = (byte)checksum;										// Checksum
 						//
 						nBytesToWrite += 1;
 						break;
 					case ICC_DIRECTORY:
 						buff[total_len++] = 66;													// SYN Syncronization char
-						buff[total_len++] = (byte)m_bSeq; m_bSeq ^= 64;							// Sequence
+						buff[total_len++] = m_bSeq; m_bSeq ^= 64;							// Sequence
 						buff[total_len++] = 1;													// LEN Length of data
 						buff[total_len++] = 0x17;
 						buff[total_len++] = 0;
@@ -616,23 +608,23 @@ namespace DalviTix.Model
 						nBytesToWrite = total_len;
 						// checksum
 						for (ii = 0, checksum = 0; ii < nBytesToWrite; ii++)
-							checksum ^= (int)buff[ii];
+							checksum ^= buff[ii];
 						buff[total_len++] = (byte)checksum;										// Checksum
 						//
 						nBytesToWrite += 1;
 						break;
 					case ICC_RESTART:
 						buff[total_len++] = 0x42;												// SYN Syncronization char
-						buff[total_len++] = (byte)m_bSeq; m_bSeq ^= 64;							// Sequence
+						buff[total_len++] = m_bSeq; m_bSeq ^= 64;							// Sequence
 						buff[total_len++] = 0x03;													// LEN Length of data
 						Array.Copy(Ascii.GetBytes("\x0C\x00\x00"), 0, buff, total_len, 3);
 						total_len += 3;
-						buff[total_len++] = (byte)pInBuf[0];
+						buff[total_len++] = pInBuf[0];
 						//
 						nBytesToWrite = total_len;
 						// checksum
 						for (ii = 0, checksum = 0; ii < nBytesToWrite; ii++)
-							checksum ^= (int)buff[ii];
+							checksum ^= buff[ii];
 						buff[total_len++] = (byte)checksum;										// Checksum
 						//
 						nBytesToWrite += 1;
@@ -640,7 +632,7 @@ namespace DalviTix.Model
 						break;
 					case ICC_HALTMODE:
 						buff[total_len++] = 66;												// SYN Syncronization char
-						buff[total_len++] = (byte)m_bSeq; m_bSeq ^= 64;							// Sequence
+						buff[total_len++] = m_bSeq; m_bSeq ^= 64;							// Sequence
 						buff[total_len++] = 4;													// LEN Length of data
 
 						Array.Copy(Ascii.GetBytes("\x0E\x00\x00\x00"), 0, buff, total_len, 4);
@@ -649,7 +641,7 @@ namespace DalviTix.Model
 						nBytesToWrite = total_len;
 						// checksum
 						for (ii = 0, checksum = 0; ii < nBytesToWrite; ii++)
-							checksum ^= (int)buff[ii];
+							checksum ^= buff[ii];
 						buff[total_len++] = (byte)checksum;
 						//
 						nBytesToWrite += 1;
@@ -658,7 +650,7 @@ namespace DalviTix.Model
 
 					case 222:
 						buff[total_len++] = 66;												// SYN Syncronization char
-						buff[total_len++] = (byte)m_bSeq; m_bSeq ^= 64;							// Sequence
+						buff[total_len++] = m_bSeq; m_bSeq ^= 64;							// Sequence
 						buff[total_len++] = 2;													// LEN Length of data
 						buff[total_len++] = 0x17;
 						buff[total_len++] = 0;
@@ -666,7 +658,7 @@ namespace DalviTix.Model
 						nBytesToWrite = total_len;
 						// checksum
 						for (ii = 0, checksum = 0; ii < nBytesToWrite; ii++)
-							checksum ^= (int)buff[ii];
+							checksum ^= buff[ii];
 						buff[total_len++] = (byte)checksum;										// Checksum
 						//
 						nBytesToWrite += 1;
@@ -689,7 +681,7 @@ namespace DalviTix.Model
 
 					IntPtr ptr = new IntPtr(ptrbuff.ToInt64() + total_len);
 
-					bRet_write_file = BTAPI.WriteFile((IntPtr)Handle, ptr, (uint)nBytesToWrite, ptrltemp, IntPtr.Zero);
+					bRet_write_file = BTAPI.WriteFile(Handle, ptr, (uint)nBytesToWrite, ptrltemp, IntPtr.Zero);
 					//
 					nBytesWritten = System.Runtime.InteropServices.Marshal.ReadInt32(ptrltemp);
 
@@ -718,8 +710,7 @@ namespace DalviTix.Model
 				}
 				if (nBytesWritten == 0)
 				{
-					Success = true;
-					return (Success);
+					return true;
 				}
 
 				nBytesToWrite = 256;
@@ -741,10 +732,10 @@ namespace DalviTix.Model
 					GCHandle hLength = GCHandle.Alloc(length, GCHandleType.Pinned);
 					IntPtr ptrLength = hLength.AddrOfPinnedObject();
 
-					BTAPI.ReadFile((IntPtr)Handle, ptrBuff, (uint)nBytesToWrite, ptrLength, IntPtr.Zero);
+					BTAPI.ReadFile(Handle, ptrBuff, (uint)nBytesToWrite, ptrLength, IntPtr.Zero);
 
 					length = System.Runtime.InteropServices.Marshal.ReadInt32(ptrLength);
-					System.Runtime.InteropServices.Marshal.Copy(ptrBuff, Buff, 0, (int)length);
+					System.Runtime.InteropServices.Marshal.Copy(ptrBuff, Buff, 0, length);
 					hBuff.Free();
 					hLength.Free();
 
@@ -752,7 +743,7 @@ namespace DalviTix.Model
 					if (m_iDetail == 1)
 					{
 						strDiagnoseMessage = "RX: ";
-						for (ii = 0; ii < (int)length; ii++)
+						for (ii = 0; ii < length; ii++)
 						{
 							strDiagnoseMessage += Buff[ii].ToString("X2");
 							strDiagnoseMessage += " ";
@@ -762,16 +753,16 @@ namespace DalviTix.Model
 
 				} while (length <= 2);
 				{
-					for (ii = 0; ii < (int)length; ii++)
+					for (ii = 0; ii < length; ii++)
 					{
 						if (Buff[ii] == 0x24)
 						{
-							index = (int)ii;
+							index = ii;
 							break;
 						}
 					}
-					for (checksum = 0; ii < (int)length - 1; ii++)
-						checksum ^= (int)Buff[ii];
+					for (checksum = 0; ii < length - 1; ii++)
+						checksum ^= Buff[ii];
 				}
 				if (Buff[index] != 0x24)
 				{
@@ -788,14 +779,13 @@ namespace DalviTix.Model
 			}
 
 			if (Buff[index + 2] == 0)
-				kk = (int)length - index - 4;
+				kk = length - index - 4;
 			else
-				kk = (int)Buff[index + 2];
+				kk = Buff[index + 2];
 			pBytesReturned = kk;
 			Array.Copy(Buff, index + 3, pOutBuf, 0, kk);
 
-			Success = true;
-			return (Success);
+			return true;
 
 		}
 
@@ -810,16 +800,16 @@ namespace DalviTix.Model
 
 			int ix = 0;
 			exCard[ix++] = (byte)m_iIccSlotIdx;
-			exCard[ix++] = (byte)(0xA0);
-			exCard[ix++] = (byte)(0xC0);
-			exCard[ix++] = (byte)(0x00);
-			exCard[ix++] = (byte)(0x00);
+			exCard[ix++] = 0xA0;
+			exCard[ix++] = 0xC0;
+			exCard[ix++] = 0x00;
+			exCard[ix++] = 0x00;
 			exCard[ix++] = (byte)(len);		// Longitud
 
 			DrvIccIoControl(id, ICC_ISO_OUTPUT, exCard, (uint)ix, stream, (uint)stream.Length, ref dwLength);
 
-			bSW1 = (byte)stream[dwLength - 2];
-			bSW2 = (byte)stream[dwLength - 1];
+			bSW1 = stream[dwLength - 2];
+			bSW2 = stream[dwLength - 1];
 
 			res = (bSW1 << 8 | bSW2);
 
