@@ -473,7 +473,7 @@ namespace DalviTix
 
                         if (Transactions.CurrentPaymentObject.Active)
                         {
-                            Transactions.CurrentPaymentObject.Active = (PacksControler.GetPosition(Convert.ToInt32(CardReader.CurrentCard.PackTypeAt)) > -1 ? true : false);
+                            Transactions.CurrentPaymentObject.Active = (PacksControler.GetPosition(CardReader.CurrentCard.PackTypeAt) > -1 ? true : false);
 
                             if (Transactions.CurrentPaymentObject.Active)
                             {
@@ -481,7 +481,7 @@ namespace DalviTix
                                     Transactions.CurrentPaymentObject.Active = ((CardReader.CurrentCard.ExpirationDate > 0) && (CardReader.CurrentCard.TotalBalance != 0));
                                 else
                                 {
-                                    Transactions.CurrentPaymentObject.Active = (Rooms.ExistRoom((int)CardReader.CurrentCard.RoomId) != null ? true : false);
+                                    Transactions.CurrentPaymentObject.Active = (Rooms.ExistRoom(CardReader.CurrentCard.RoomId) != null ? true : false);
 
                                     if (Transactions.CurrentPaymentObject.Active)
                                         Transactions.CurrentPaymentObject.Active = ((CardReader.CurrentCard.ExpirationDate > 0) && (CardReader.CurrentCard.TotalBalance != 0));
@@ -778,7 +778,7 @@ namespace DalviTix
             {
                 if ((this.PacksControler.GetPosition(CardReader.CurrentCard.PackTypeAt).ToString() != pack.Name) &&
                     (Transactions.CurrentOperation != OperationTypes.BuyCard) &&
-                    (this.PacksControler.GetPosition(Convert.ToInt32(CardReader.CurrentCard.PackTypeAt)) != -1))
+                    (this.PacksControler.GetPosition(CardReader.CurrentCard.PackTypeAt) != -1))
                 {
                     WarningMessage("No se puede cambiar el paquete de ofertas", MessageType.Warning);
                     return;
@@ -981,7 +981,7 @@ namespace DalviTix
             }
             else
             {
-                if (this.NewRoomNumber.Text.ToString() == string.Empty)
+                if (this.NewRoomNumber.Text == string.Empty)
                 {
                     this.panelRoom.Visible = false;
                     return;
@@ -989,17 +989,15 @@ namespace DalviTix
 
             }
 
-            if (this.NewRoomNumber.Text.ToString() == "1234567890")
+            if (this.NewRoomNumber.Text == "1234567890")
             {
                 this.Close();
                 return;
             }
 
-            if (this.NewRoomNumber.Text.ToString() != string.Empty)
+            if (this.NewRoomNumber.Text != string.Empty)
             {
-                string q = Transactions.ExistRoom(this.NewRoomNumber.Text.ToString());
-
-                if (q == null)
+                if (Transactions.ExistRoom(this.NewRoomNumber.Text) == null)
                 {
                     WarningMessage("La habitación no existe", MessageType.Warning);
                     this.NewRoomNumber.Text = "";
@@ -1017,7 +1015,7 @@ namespace DalviTix
                 if ((Transactions.CurrentPaymentObject.Active) && (Transactions.CurrentOperation != OperationTypes.BuyCard))
                 {
                     Transactions.LastOperation = OperationTypes.ChangeRoom;
-                    ChangeRoom((ushort)Convert.ToInt32(this.NewRoomNumber.Text.ToString()));
+                    ChangeRoom((ushort)Convert.ToInt32(this.NewRoomNumber.Text));
                     DisplayRoomInCard();
                     removeTheCard = new RemoveTheCard();
                     removeTheCard.Show();
@@ -1161,9 +1159,9 @@ namespace DalviTix
             CardReader.CurrentCard.UserType = 1;
             CardReader.CurrentCard.ClientDeposit = 0;
             CardReader.CurrentCard.PersonalId = 0;
-            CardReader.CurrentCard.PackTypeAt = (byte)2;
-            CardReader.CurrentCard.OperationModeAt = (byte)2;
-            CardReader.CurrentCard.MemorySchemaVersion = (byte)1;
+            CardReader.CurrentCard.PackTypeAt = 2;
+            CardReader.CurrentCard.OperationModeAt = 2;
+            CardReader.CurrentCard.MemorySchemaVersion = 1;
             CardReader.CurrentCard.RoomId = (ushort)Rooms.DefaultRoom;
             CardReader.CurrentCard.ExpirationDate = 0;
 
@@ -1225,13 +1223,13 @@ namespace DalviTix
             if (!InsertedCard || LockedCard)
                 return false;
 
-            CardReader.CurrentCard.CurrentBalance = (ushort)0;
-            CardReader.CurrentCard.TotalBalance = (ushort)0;
+            CardReader.CurrentCard.CurrentBalance = 0;
+            CardReader.CurrentCard.TotalBalance = 0;
             CardReader.CurrentCard.ExpirationDate = 0;
             CardReader.CurrentCard.UserType = 0;
             CardReader.CurrentCard.PersonalId = 0;
-            CardReader.CurrentCard.PackTypeAt = (byte)0;
-            CardReader.CurrentCard.RoomId = (ushort)0;
+            CardReader.CurrentCard.PackTypeAt = 0;
+            CardReader.CurrentCard.RoomId = 0;
             CardReader.CurrentCard.ClientDeposit = 0;
             CardReader.VerifyPSC();
             CardReader.CardWrite();
@@ -1253,7 +1251,7 @@ namespace DalviTix
             if (!InsertedCard || LockedCard)
                 return false;
 
-            CardReader.CurrentCard.RoomId = (ushort)newRoom;
+            CardReader.CurrentCard.RoomId = newRoom;
 
             CardReader.VerifyPSC();
             CardReader.CardWrite();
@@ -1314,12 +1312,10 @@ namespace DalviTix
                     return false;
                 }
 
-                if (this.NewRoomNumber.Text.ToString() != string.Empty)
+                if (this.NewRoomNumber.Text != string.Empty)
                 {
 
-                    string q = Transactions.ExistRoom(this.NewRoomNumber.Text.ToString());
-
-                    if (q == null)
+                    if (Transactions.ExistRoom(this.NewRoomNumber.Text) == null)
                     {
                         WarningMessage("La habitación no existe", MessageType.Warning);
                         this.NewRoomNumber.Text = "";
@@ -1394,7 +1390,7 @@ namespace DalviTix
             this.defaultRechargeCard.Visible = true;
 
             Transactions.CurrentPaymentObject.OfferId = 0;
-            this.DisplayPack(Convert.ToInt32(Convert.ToInt32(CardReader.CurrentCard.PackTypeAt)));
+            this.DisplayPack(CardReader.CurrentCard.PackTypeAt);
 
 
             if (!this.CheckRequirements())

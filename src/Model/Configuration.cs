@@ -43,12 +43,12 @@ namespace DalviTix.Model
 
                 oDocument.Load(file_ini);
 
-                WebServiceUrl = oDocument.GetElementsByTagName("webservice")[0].InnerText.ToString();
-                if (((XmlNode)oDocument).SelectSingleNode("//serial") != null)
-                    serialMD5 = oDocument.GetElementsByTagName("serial")[0].InnerText.ToString();
+                WebServiceUrl = oDocument.GetElementsByTagName("webservice")[0].InnerText;
+                if (oDocument.SelectSingleNode("//serial") != null)
+                    serialMD5 = oDocument.GetElementsByTagName("serial")[0].InnerText;
                                                 
-                String last = oDocument.GetElementsByTagName("lastChange")[0].InnerText.ToString();
-                DeviceNumber = System.Convert.ToInt32(oDocument.GetElementsByTagName("device")[0].InnerText.ToString());
+                String last = oDocument.GetElementsByTagName("lastChange")[0].InnerText;
+                DeviceNumber = System.Convert.ToInt32(oDocument.GetElementsByTagName("device")[0].InnerText);
                 if (last == "")
                 {
                     LastChange = new DateTime();
@@ -59,7 +59,7 @@ namespace DalviTix.Model
                 
                 try
                 {
-                    Customer = oDocument.GetElementsByTagName("customer")[0].InnerText.ToString();
+                    Customer = oDocument.GetElementsByTagName("customer")[0].InnerText;
                     GetCorporateClient();
                 }
                 catch 
@@ -71,7 +71,7 @@ namespace DalviTix.Model
 
                 try
                 {
-                    WithRooms = System.Convert.ToInt32(oDocument.GetElementsByTagName("roomRequired")[0].InnerText.ToString());
+                    WithRooms = System.Convert.ToInt32(oDocument.GetElementsByTagName("roomRequired")[0].InnerText);
                 }
                 catch 
                 {
@@ -142,16 +142,16 @@ namespace DalviTix.Model
                }
             }
 
-            Config.Model = Convert.ToInt32(xmlDoc.GetElementsByTagName("model")[0].InnerText.ToString());
-            Config.CardModel = Convert.ToInt32(xmlDoc.GetElementsByTagName("cardModel")[0].InnerText.ToString());
-            Config.Expiration = Convert.ToInt32(xmlDoc.GetElementsByTagName("expiration")[0].InnerText.ToString());
+            Config.Model = Convert.ToInt32(xmlDoc.GetElementsByTagName("model")[0].InnerText);
+            Config.CardModel = Convert.ToInt32(xmlDoc.GetElementsByTagName("cardModel")[0].InnerText);
+            Config.Expiration = Convert.ToInt32(xmlDoc.GetElementsByTagName("expiration")[0].InnerText);
             NumberFormatInfo numberInfo = new NumberFormatInfo();
             numberInfo.NumberDecimalSeparator = ",";
-            Config.Deposit = xmlDoc.GetElementsByTagName("deposit")[0].InnerText.ToString() != "" ? Decimal.Parse(xmlDoc.GetElementsByTagName("deposit")[0].InnerText.ToString().Replace('.', ','), numberInfo) : 0;
-            Config.TimeOffset = Convert.ToInt32(xmlDoc.GetElementsByTagName("timeOffset")[0].InnerText.ToString());
+            Config.Deposit = xmlDoc.GetElementsByTagName("deposit")[0].InnerText != "" ? Decimal.Parse(xmlDoc.GetElementsByTagName("deposit")[0].InnerText.Replace('.', ','), numberInfo) : 0;
+            Config.TimeOffset = Convert.ToInt32(xmlDoc.GetElementsByTagName("timeOffset")[0].InnerText);
             Config.DateTimeUtcNow = Convert.ToDateTime(
-                xmlDoc.GetElementsByTagName("dateTimeUtcNow")[0].InnerText.ToString());
-            int balanceReturn = Convert.ToInt32(xmlDoc.GetElementsByTagName("balanceReturn")[0].InnerText.ToString());
+                xmlDoc.GetElementsByTagName("dateTimeUtcNow")[0].InnerText);
+            int balanceReturn = Convert.ToInt32(xmlDoc.GetElementsByTagName("balanceReturn")[0].InnerText);
             Config.BalanceReturn = balanceReturn == 0 ? false : true;
             
             return true;
@@ -173,8 +173,7 @@ namespace DalviTix.Model
                 ws.Timeout = 60000;
                 try
                 {
-                    string a = ws.GetCompany(Customer);
-                    xmlDoc.LoadXml(a);
+                    xmlDoc.LoadXml(ws.GetCompany(Customer));
                     xmlDoc.Save(file_ini);
                     Connected = true;
                 }
@@ -205,13 +204,13 @@ namespace DalviTix.Model
                 }
             }
 
-            Company.Center = xmlDoc.GetElementsByTagName("center")[0].InnerText.ToString();
-            Company.Name = xmlDoc.GetElementsByTagName("name")[0].InnerText.ToString();
-            Company.Phone = xmlDoc.GetElementsByTagName("phone")[0].InnerText.ToString();
-            Company.Street = xmlDoc.GetElementsByTagName("street")[0].InnerText.ToString();
-            Company.City = xmlDoc.GetElementsByTagName("city")[0].InnerText.ToString();
-            Company.Vatnumber = xmlDoc.GetElementsByTagName("vatnumber")[0].InnerText.ToString();
-            Company.Mail = xmlDoc.GetElementsByTagName("mail")[0].InnerText.ToString();
+            Company.Center = xmlDoc.GetElementsByTagName("center")[0].InnerText;
+            Company.Name = xmlDoc.GetElementsByTagName("name")[0].InnerText;
+            Company.Phone = xmlDoc.GetElementsByTagName("phone")[0].InnerText;
+            Company.Street = xmlDoc.GetElementsByTagName("street")[0].InnerText;
+            Company.City = xmlDoc.GetElementsByTagName("city")[0].InnerText;
+            Company.Vatnumber = xmlDoc.GetElementsByTagName("vatnumber")[0].InnerText;
+            Company.Mail = xmlDoc.GetElementsByTagName("mail")[0].InnerText;
 
             return true;
         }
@@ -271,10 +270,10 @@ namespace DalviTix.Model
             for (int i = 0; i < count; i++)
             {
                 Payment[i] = new PaymentTypeModel();
-                String id = xmlDoc.GetElementsByTagName("id")[i].InnerText.ToString();
-                Payment[i].Id = id.ToString() == "" ? 0 : Convert.ToInt32(xmlDoc.GetElementsByTagName("id")[i].InnerText.ToString());
+                String id = xmlDoc.GetElementsByTagName("id")[i].InnerText;
+                Payment[i].Id = id == "" ? 0 : Convert.ToInt32(id);
                 
-                Payment[i].Name = xmlDoc.GetElementsByTagName("name")[i].InnerText.ToString();
+                Payment[i].Name = xmlDoc.GetElementsByTagName("name")[i].InnerText;
                 
             }
 
@@ -298,7 +297,7 @@ namespace DalviTix.Model
                 XmlNodeList emails = xmlDoc.GetElementsByTagName("email");
                 for (int i = 0; i < emails.Count; i++)
                 {
-                    email = emails[i].InnerText.ToString();
+                    email = emails[i].InnerText;
                     if (emails[i].Attributes[0].Value == "true")
                         preferred = email;
                     else
@@ -309,7 +308,7 @@ namespace DalviTix.Model
                 XmlNode print = xmlDoc.GetElementsByTagName("print")[0];
                 if (print != null)
                 {
-                    Custom.PrinterOn = Convert.ToInt32(print.InnerText.ToString());
+                    Custom.PrinterOn = Convert.ToInt32(print.InnerText);
                 }
                 else
                 {
@@ -318,11 +317,11 @@ namespace DalviTix.Model
                 
                 XmlNode wifi = xmlDoc.GetElementsByTagName("wifi")[0];
                 if(wifi != null)
-                    Custom.WifiOn = Convert.ToInt32(wifi.InnerText.ToString());
+                    Custom.WifiOn = Convert.ToInt32(wifi.InnerText);
 
                 XmlNode master = xmlDoc.GetElementsByTagName("master")[0];
                 if (master != null)
-                    Custom.MasterPassword = master.InnerText.ToString();
+                    Custom.MasterPassword = master.InnerText;
 
                 return true;
             }
@@ -356,7 +355,7 @@ namespace DalviTix.Model
                     XmlNode root = xmlDoc.DocumentElement;
                     if (Custom.Emails.Contains(data))
                     {  
-                        foreach (XmlNode elemento in ((XmlNode)xmlDoc).SelectNodes("/root/email"))
+                        foreach (XmlNode elemento in xmlDoc.SelectNodes("/root/email"))
                         {
                             if (elemento.InnerText == data)
                             {
@@ -373,7 +372,7 @@ namespace DalviTix.Model
                     }
                     else
                     {
-                        foreach (XmlNode elemento in ((XmlNode)xmlDoc).SelectNodes("/root/email"))
+                        foreach (XmlNode elemento in xmlDoc.SelectNodes("/root/email"))
                         {
                             if (elemento.Attributes[0].Value == "true")
                             {
@@ -387,7 +386,7 @@ namespace DalviTix.Model
                         mail.Value = "true";
                         elem.Attributes.Append(mail);
                         root.AppendChild(elem);
-                        ((XmlNode)xmlDoc).AppendChild(root);
+                        xmlDoc.AppendChild(root);
                         // guardamos el documento XML
                         xmlDoc.Save(file_ini);
                         Custom.InsertEmail(data);
@@ -398,7 +397,7 @@ namespace DalviTix.Model
                     xmlDoc.Load(file_ini);
                     // selecciona el elemento raiz xmlDoc
                     root = xmlDoc.DocumentElement;
-                    foreach (XmlNode elemento in ((XmlNode)xmlDoc).SelectNodes("/root/print"))
+                    foreach (XmlNode elemento in xmlDoc.SelectNodes("/root/print"))
                     {
                         elemento.InnerText = data;
                         create = true;
@@ -409,7 +408,7 @@ namespace DalviTix.Model
                         XmlElement elemento = xmlDoc.CreateElement("print");
                         elemento.InnerText = data;
                         root.AppendChild(elemento);
-                        ((XmlNode)xmlDoc).AppendChild(root);
+                        xmlDoc.AppendChild(root);
                     }
                     xmlDoc.Save(file_ini);
                     status = true;
@@ -418,7 +417,7 @@ namespace DalviTix.Model
                     xmlDoc.Load(file_ini);
                     // selecciona el elemento raiz xmlDoc
                     root = xmlDoc.DocumentElement;
-                    foreach (XmlNode elemento in ((XmlNode)xmlDoc).SelectNodes("/root/wifi"))
+                    foreach (XmlNode elemento in xmlDoc.SelectNodes("/root/wifi"))
                     {
                         elemento.InnerText = data;
                         create = true;
@@ -429,7 +428,7 @@ namespace DalviTix.Model
                         XmlElement elemento = xmlDoc.CreateElement("wifi");
                         elemento.InnerText = data;
                         root.AppendChild(elemento);
-                        ((XmlNode)xmlDoc).AppendChild(root);
+                        xmlDoc.AppendChild(root);
                     }
                     xmlDoc.Save(file_ini);
                     status = true;
@@ -475,13 +474,13 @@ namespace DalviTix.Model
 
                         XmlDocument xmlDoc = new XmlDocument();
                         xmlDoc.LoadXml(result);
-                        String last = xmlDoc.GetElementsByTagName("lastChange")[0].InnerText.ToString();
+                        String last = xmlDoc.GetElementsByTagName("lastChange")[0].InnerText;
                         DateTime lastU = new DateTime();
                         if (last != "")
                         {
                             lastU = System.Convert.ToDateTime(last);
                         }
-                        int updateInit = System.Convert.ToInt32(xmlDoc.GetElementsByTagName("updateInit")[0].InnerText.ToString());
+                        int updateInit = System.Convert.ToInt32(xmlDoc.GetElementsByTagName("updateInit")[0].InnerText);
                         
                         int compare = DateTime.Compare(LastChange, lastU);
 

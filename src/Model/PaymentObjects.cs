@@ -54,13 +54,11 @@ namespace DalviTix.Model
                 {
                     Configuration.Connected = false;
                     Connected = false;
-                    int type = (CurrentPaymentObject.Id != 0 && CurrentPaymentObject.Status) ? 0 : 1;
-                    RegisterTransaction(type);
+                    RegisterTransaction((CurrentPaymentObject.Id != 0 && CurrentPaymentObject.Status) ? 0 : 1);
                     return false;
                 }
             }
-            int type1 = (CurrentPaymentObject.Id != 0 && CurrentPaymentObject.Status) ? 0 : 1;
-            bool queued = RegisterTransaction(type1);
+            bool queued = RegisterTransaction((CurrentPaymentObject.Id != 0 && CurrentPaymentObject.Status) ? 0 : 1);
             if (Transactions.PingTest())
             {
                 Connected = true;
@@ -190,8 +188,8 @@ namespace DalviTix.Model
             CurrentPaymentObject.NumberOfIssues =
                 Convert.ToInt32(extractValue("numberOfIssues", paymentObject,
                     true));
-            CurrentPaymentObject.Status = (Convert.ToInt32(extractValue("status", paymentObject, true)) == 0 ? 0 : 1) != 0;
-            CurrentPaymentObject.Active = (CurrentPaymentObject.Id == 0 || !CurrentPaymentObject.Status ? 0 : 1) != 0;
+            CurrentPaymentObject.Status = Convert.ToInt32(extractValue("status", paymentObject, true)) != 0;
+            CurrentPaymentObject.Active = CurrentPaymentObject.Id != 0 && CurrentPaymentObject.Status;
 
             if (CurrentPaymentObject.Active)
             {
@@ -208,17 +206,11 @@ namespace DalviTix.Model
 
         private static string extractValue(string name, XmlDocument payObj, bool isNumber)
         {
-            const bool convert = true;
             var element = payObj.GetElementsByTagName(name);
-            bool andResult = isNumber;
-            if (!andResult)
-                return element == null ? String.Empty : element[0].InnerText.ToString();
-            if (andResult == convert)
-            {
-                if (element == null) return "0";
-                return element[0].InnerText.ToString() == string.Empty ? "0" : int.Parse(element[0].InnerText.ToString()).ToString();
-            }
-            return String.Empty;
+            if (!isNumber)
+                return element == null ? String.Empty : element[0].InnerText;
+            if (element == null) return "0";
+            return element[0].InnerText == string.Empty ? "0" : int.Parse(element[0].InnerText).ToString();
         }
     }
 }

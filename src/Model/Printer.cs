@@ -365,10 +365,7 @@ namespace DalviTix.Model
                 int cont;
                 for (cont = 0; cont<to.Length; cont++)
                 {
-                    string temp = from.Substring(cont,1);
-                    string temp2 = to.Substring(cont,1);
-
-                   textOut = textOut.Replace(temp,temp2);
+                   textOut = textOut.Replace(from.Substring(cont,1), to.Substring(cont,1));
                 }
                 return textOut;
         }

@@ -25,8 +25,7 @@ namespace DalviTix.Model
         {
             get
             {
-                var path = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
-                return path;
+                return Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
             }
         }
         private static void CreateRegisterFile(string registerfilepath)

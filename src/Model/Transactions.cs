@@ -47,11 +47,7 @@ namespace DalviTix.Model
 
         public static PaymentObjectModel ExistCard(String serial)
         {
-            
-            bool existe = false;
-            existe = Register.findCardRegistered(serial);
-           
-            if (existe)
+            if (Register.findCardRegistered(serial))
             {
                 Register.UpdateRegisters();
             }

@@ -298,7 +298,7 @@ namespace DalviTix.View
             }
             else
             {
-                if (introPasswordMaster.Text.ToString() == string.Empty)
+                if (introPasswordMaster.Text == string.Empty)
                 {
                     panelMaster.Visible = false;
                     panelInfo.Visible = false;
@@ -308,9 +308,9 @@ namespace DalviTix.View
 
         private void GenMasterCard()
         {
-            if (introPasswordMaster.Text.ToString() != string.Empty)
+            if (introPasswordMaster.Text != string.Empty)
             {
-                string userPassword = introPasswordMaster.Text.ToString();
+                string userPassword = introPasswordMaster.Text;
                 string masterPass = Configuration.Custom.MasterPassword;
 
                 if (userPassword != masterPass)

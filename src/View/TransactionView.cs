@@ -211,13 +211,13 @@ namespace DalviTix.View
             else
                 mes = this.SendOptionWithRoom();
 
-            Transactions.SetCustomData(CustomVar.MailTo, mailInput.Text.ToString());
+            Transactions.SetCustomData(CustomVar.MailTo, mailInput.Text);
 
 
             System.Text.UTF8Encoding encoding = new System.Text.UTF8Encoding();
             //Convert the string into a byte[] 
             //Decode the byte[] back to a string 
-            String content = string.Format("{0}#TICKET SERVICIO TV#{1}", mailInput.Text.ToString(), mes);
+            String content = string.Format("{0}#TICKET SERVICIO TV#{1}", mailInput.Text, mes);
             
             byte[] encodedBytes = encoding.GetBytes(content);
             content = encoding.GetString(encodedBytes, 0, encodedBytes.Count());
