@@ -218,7 +218,7 @@ namespace DalviTix.Model
 
 				Status = (SW1 << 8 | SW2);
 
-				if (Status == 0x9000)					// statement OK
+				if (Status == SC_OK)					// statement OK
 				{
 					// Attention!!! Start on index 1
 					// copy to external class
@@ -268,7 +268,7 @@ namespace DalviTix.Model
 
 				Status = (SW1 << 8 | SW2);
 
-				if (Status == 0x9000)					// statement OK
+				if (Status == SC_OK)					// statement OK
 				{
 					return true;
 				}
@@ -309,7 +309,7 @@ namespace DalviTix.Model
 
 				Status = (SW1 << 8 | SW2);
 
-				if (Status == 0x9000)					// statement OK
+				if (Status == SC_OK)					// statement OK
 				{
 					return true;
 				}
@@ -376,7 +376,7 @@ namespace DalviTix.Model
 
 				Status = (SW1 << 8 | SW2);
 
-				if (Status == 0x9000)					// statement OK
+				if (Status == SC_OK)					// statement OK
 				{
 					return true;
 				}

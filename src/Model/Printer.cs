@@ -67,7 +67,7 @@ namespace DalviTix.Model
                 BTAPI.Pprtstr(1, 0, BTAPI.PRT_DOUBLE, asciiEncoding.GetBytes("SERVICIO TV"));
                 BTAPI.Pprtstr(7, 0, 0, asciiEncoding.GetBytes(Operations[operation]));
                 BTAPI.Pprtstr(0, 0, 0, asciiEncoding.GetBytes("********************************"));
-                if (operation < 3)
+                if (operation < (int)TicketTypes.ChangeRoom)
                 {
                     BTAPI.Pprtstr(0, 0, 0, asciiEncoding.GetBytes("NUM.   : " + Transactions.CurrentPaymentObject.Transaction.ToString("D8")));
                 }
@@ -102,7 +102,7 @@ namespace DalviTix.Model
             {
 
                 // Servicio
-                case 0:
+                case (int)TicketTypes.BuyCard:
 
                     if (Transactions.OldPaymentObject != null && PaymentObjects.CurrentPaymentObject.OfferName == string.Empty)
                         BTAPI.Pprtstr(0, 0, 0, asciiEncoding.GetBytes(ParseText(Transactions.OldPaymentObject.OfferName)));
@@ -121,7 +121,7 @@ namespace DalviTix.Model
                     break;
 
                 // Recarga
-                case 1:
+                case (int)TicketTypes.RechargeCard:
 
                     if (Transactions.OldPaymentObject != null && PaymentObjects.CurrentPaymentObject.OfferName == string.Empty)
                         
@@ -134,7 +134,7 @@ namespace DalviTix.Model
                     break;
                     
                     // Devolucion de la fianza
-                case 2:
+                case (int)TicketTypes.ReturnCard:
 
                     BTAPI.Pprtstr(0, 0, 0, asciiEncoding.GetBytes("DEVOLUCION FIANZA : " + Configuration.Config.Deposit + " euros"));
                     break;
@@ -151,7 +151,7 @@ namespace DalviTix.Model
             {
 
                 // Servicio
-                case 0:
+                case (int)TicketTypes.BuyCard:
 
                     if (Transactions.OldPaymentObject != null && PaymentObjects.CurrentPaymentObject.OfferName == string.Empty)
                         BTAPI.Pprtstr(0, 0, 0, asciiEncoding.GetBytes(ParseText(Transactions.OldPaymentObject.OfferName)));
@@ -170,7 +170,7 @@ namespace DalviTix.Model
                     break;
 
                 // Recarga
-                case 1:
+                case (int)TicketTypes.RechargeCard:
 
                     if (Transactions.OldPaymentObject != null && PaymentObjects.CurrentPaymentObject.OfferName == string.Empty)
                         BTAPI.Pprtstr(0, 0, 0, asciiEncoding.GetBytes(ParseText(Transactions.OldPaymentObject.OfferName)));
@@ -183,14 +183,14 @@ namespace DalviTix.Model
                     break;
 
                 // Devolucion de la fianza
-                case 2:
+                case (int)TicketTypes.ReturnCard:
 
                     BTAPI.Pprtstr(0, 0, 0, asciiEncoding.GetBytes("DEVOLUCION FIANZA : " + Configuration.Config.Deposit + " euros"));
                     BTAPI.Pprtstr(0, 0, 0, asciiEncoding.GetBytes("HABITACION " + Transactions.CurrentPaymentObject.RoomId.ToString()));
                     break;
                 
                 //CAMBIO DE HABITACION
-                case 3:
+                case (int)TicketTypes.ChangeRoom:
 
                     BTAPI.Pprtstr(0, 0, 0, asciiEncoding.GetBytes("HABITACION ANTERIOR : " + Transactions.CurrentPaymentObject.OldRoom));
                     BTAPI.Pprtstr(0, 0, 0, asciiEncoding.GetBytes("NUEVA HABITACION    : " + Transactions.CurrentPaymentObject.RoomId.ToString()));
@@ -240,7 +240,7 @@ namespace DalviTix.Model
             BTAPI.Pprtstr(1, 0, BTAPI.PRT_DOUBLE, asciiEncoding.GetBytes("SERVICIO TV"));
             BTAPI.Pprtstr(7, 0, 0, asciiEncoding.GetBytes(Operations[operation]));
             BTAPI.Pprtstr(0, 0, 0, asciiEncoding.GetBytes("********************************"));
-            if (operation < 3)
+            if (operation < (int)TicketTypes.ChangeRoom)
             {
                 BTAPI.Pprtstr(0, 0, 0, asciiEncoding.GetBytes("NUM.   : " + ((string)tRow["Transaction"])));
             }
@@ -274,7 +274,7 @@ namespace DalviTix.Model
             switch (option)
             {
                 // Servicio
-                case 0:
+                case (int)TicketTypes.BuyCard:
 
                     BTAPI.Pprtstr(0, 0, 0, asciiEncoding.GetBytes( ParseText((string) row["Description"])));
                     BTAPI.Pprtstr(0, 0, 0, asciiEncoding.GetBytes("DIAS   : " + (int) row["OfferDays"]));
@@ -289,7 +289,7 @@ namespace DalviTix.Model
                     break;
 
                 // Recarga
-                case 1:
+                case (int)TicketTypes.RechargeCard:
 
                     BTAPI.Pprtstr(0, 0, 0, asciiEncoding.GetBytes( ParseText((string)row["Description"])));
                     BTAPI.Pprtstr(0, 0, 0, asciiEncoding.GetBytes("DIAS   : " + (int)row["OfferDays"]));
@@ -298,7 +298,7 @@ namespace DalviTix.Model
                     break;
 
                 // Devolucion de la fianza
-                case 2:
+                case (int)TicketTypes.ReturnCard:
 
                     BTAPI.Pprtstr(0, 0, 0, asciiEncoding.GetBytes("DEVOLUCION FIANZA : " + Configuration.Config.Deposit + " euros"));
                     break;
@@ -314,7 +314,7 @@ namespace DalviTix.Model
             switch (option)
             {
                 // Servicio
-                case 0:
+                case (int)TicketTypes.BuyCard:
 
                     BTAPI.Pprtstr(0, 0, 0, asciiEncoding.GetBytes(ParseText((string)row["Description"])));
                     BTAPI.Pprtstr(0, 0, 0, asciiEncoding.GetBytes("DIAS   : " + (int)row["OfferDays"]));
@@ -329,7 +329,7 @@ namespace DalviTix.Model
                     break;
 
                 // Recarga
-                case 1:
+                case (int)TicketTypes.RechargeCard:
 
                     BTAPI.Pprtstr(0, 0, 0, asciiEncoding.GetBytes( ParseText((string)row["Description"])));
                     BTAPI.Pprtstr(0, 0, 0, asciiEncoding.GetBytes("DIAS   : " + (int) row["OfferDays"]));
@@ -338,14 +338,14 @@ namespace DalviTix.Model
                     break;
 
                 // Devolucion de la fianza
-                case 2:
+                case (int)TicketTypes.ReturnCard:
 
                     BTAPI.Pprtstr(0, 0, 0, asciiEncoding.GetBytes("DEVOLUCION FIANZA : " + Configuration.Config.Deposit + " euros"));
                     BTAPI.Pprtstr(0, 0, 0, asciiEncoding.GetBytes("HABITACION " + (int)row["RoomId"]));
                     break;
                 
                 // Cambio de habitacion
-                case 3:
+                case (int)TicketTypes.ChangeRoom:
 
                     BTAPI.Pprtstr(0, 0, 0, asciiEncoding.GetBytes("HABITACION ANTERIOR : " + (string)row["OldRoom"]));
                     BTAPI.Pprtstr(0, 0, 0, asciiEncoding.GetBytes("NUEVA HABITACION    : " + (int)row["RoomId"]));

@@ -115,7 +115,7 @@ namespace DalviTix.View
             int opType = (int)selectedRow["TransactionType"];
             switch (opType)
             {
-                case 0:
+                case (int)TicketTypes.BuyCard:
                     operationTitle.Text = "Compra de tarjeta";
                     operationDetail.Items.Add(String.Format("Tícket: {0}",(string)selectedRow["Transaction"]));
                     operationDetail.Items.Add(String.Format("Fecha: {0}", (DateTime)selectedRow["Date"]));
@@ -123,7 +123,7 @@ namespace DalviTix.View
                     operationDetail.Items.Add(String.Format("Días: {0}", (int)selectedRow["OfferDays"]));
                     operationDetail.Items.Add(String.Format("Importe a cobrar: {0}", (Decimal)selectedRow["OfferPrice"]));
                     break;
-                case 1:
+                case (int)TicketTypes.RechargeCard:
                     operationTitle.Text = "Recarga de días";
                     operationDetail.Items.Add(String.Format("Tícket: {0}", (string)selectedRow["Transaction"]));
                     operationDetail.Items.Add(String.Format("Fecha: {0}", (DateTime)selectedRow["Date"]));
@@ -131,7 +131,7 @@ namespace DalviTix.View
                     operationDetail.Items.Add(String.Format("Días: {0}", (int)selectedRow["OfferDays"]));
                     operationDetail.Items.Add(String.Format("Importe a cobrar: {0}", (Decimal)selectedRow["OfferPrice"]));
                     break;
-                case 2:
+                case (int)TicketTypes.ReturnCard:
                     operationTitle.Text = "Devolución de la tarjeta";
                     operationDetail.Items.Add(String.Format("Tícket: {0}", (string)selectedRow["Transaction"]));
                     operationDetail.Items.Add(String.Format("Fecha: {0}", (DateTime)selectedRow["Date"]));
@@ -148,7 +148,7 @@ namespace DalviTix.View
             int opType = (int)selectedRow["TransactionType"];
             switch (opType)
             {
-                case 0:
+                case (int)TicketTypes.BuyCard:
                     operationTitle.Text = "Compra de tarjeta";
                     operationDetail.Items.Add(String.Format("Tícket: {0}", (string)selectedRow["Transaction"]));
                     operationDetail.Items.Add(String.Format("Fecha: {0}", (DateTime)selectedRow["Date"]));
@@ -157,7 +157,7 @@ namespace DalviTix.View
                     operationDetail.Items.Add(String.Format("Habitación: {0}", (int)selectedRow["RoomId"]));
                     operationDetail.Items.Add(String.Format("Importe a cobrar: {0}", (Decimal)selectedRow["OfferPrice"]));
                     break;
-                case 1:
+                case (int)TicketTypes.RechargeCard:
                     operationTitle.Text = "Recarga de días";
                     operationDetail.Items.Add(String.Format("Tícket: {0}", (string)selectedRow["Transaction"]));
                     operationDetail.Items.Add(String.Format("Fecha: {0}", (DateTime)selectedRow["Date"]));
@@ -166,14 +166,14 @@ namespace DalviTix.View
                     operationDetail.Items.Add(String.Format("Habitación: {0}", (int)selectedRow["RoomId"]));
                     operationDetail.Items.Add(String.Format("Importe a cobrar: {0}", (Decimal)selectedRow["OfferPrice"]));
                     break;
-                case 2:
+                case (int)TicketTypes.ReturnCard:
                     operationTitle.Text = "Devolución de la tarjeta";
                     operationDetail.Items.Add(String.Format("Tícket: {0}", (string)selectedRow["Transaction"]));
                     operationDetail.Items.Add(String.Format("Fecha: {0}", (DateTime)selectedRow["Date"]));
                     operationDetail.Items.Add(String.Format("Habitación: {0}", (int)selectedRow["RoomId"]));
                     operationDetail.Items.Add(String.Format("La tarjeta ha sido anulada"));
                     break;
-                case 3:
+                case (int)TicketTypes.ChangeRoom:
                     operationTitle.Text = "Cambio de habitación";
                     operationDetail.Items.Add(String.Format("Tícket: {0}", (string)selectedRow["Transaction"]));
                     operationDetail.Items.Add(String.Format("Fecha: {0}", (DateTime)selectedRow["Date"]));
@@ -234,7 +234,7 @@ namespace DalviTix.View
             int opType = (int)selectedRow["TransactionType"];
             switch (opType)
             {
-                case 0:
+                case (int)TicketTypes.BuyCard:
                     mes = "Compra de tarjeta";
                     mes += String.Format("|TICKET: {0}", (string)selectedRow["Transaction"]);
                     mes += String.Format("|FECHA: {0}|", (DateTime)selectedRow["Date"]);
@@ -242,7 +242,7 @@ namespace DalviTix.View
                     mes += String.Format("|DIAS: {0}", (int)selectedRow["OfferDays"]);
                     mes += String.Format("|IMPORTE: {0}", (Decimal)selectedRow["OfferPrice"]);
                     break;
-                case 1:
+                case (int)TicketTypes.RechargeCard:
                     mes = "RECARGA DE DIAS";
                     mes += String.Format("|TICKET: {0}", (string)selectedRow["Transaction"]);
                     mes += String.Format("|FECHA: {0}|", (DateTime)selectedRow["Date"]);
@@ -250,7 +250,7 @@ namespace DalviTix.View
                     mes += String.Format("|DIAS: {0}", (int)selectedRow["OfferDays"]);
                     mes += String.Format("|IMPORTE: {0}", (Decimal)selectedRow["OfferPrice"]);
                     break;
-                case 2:
+                case (int)TicketTypes.ReturnCard:
                     mes = "DEVOLUCION DE TARJETA";
                     mes += String.Format("|TICKET: {0}", (string)selectedRow["Transaction"]);
                     mes += String.Format("|FECHA: {0}|", (DateTime)selectedRow["Date"]);
@@ -269,7 +269,7 @@ namespace DalviTix.View
             int opType = (int)selectedRow["TransactionType"];
             switch (opType)
             {
-                case 0:
+                case (int)TicketTypes.BuyCard:
                     mes = "Compra de tarjeta";
                     mes += String.Format("|TICKET: {0}", (string)selectedRow["Transaction"]);
                     mes += String.Format("|FECHA: {0}|", (DateTime)selectedRow["Date"]);
@@ -278,7 +278,7 @@ namespace DalviTix.View
                     mes += String.Format("|HABITACION: {0}", (int)selectedRow["RoomId"]);
                     mes += String.Format("|IMPORTE: {0}", (Decimal)selectedRow["OfferPrice"]);
                     break;
-                case 1:
+                case (int)TicketTypes.RechargeCard:
                     mes = "RECARGA DE DIAS";
                     mes += String.Format("|TICKET: {0}", (string)selectedRow["Transaction"]);
                     mes += String.Format("|FECHA: {0}|", (DateTime)selectedRow["Date"]);
@@ -287,14 +287,14 @@ namespace DalviTix.View
                     mes += String.Format("|HABITACION: {0}", (int)selectedRow["RoomId"]);
                     mes += String.Format("|IMPORTE: {0}", (Decimal)selectedRow["OfferPrice"]);
                     break;
-                case 2:
+                case (int)TicketTypes.ReturnCard:
                     mes = "DEVOLUCION DE TARJETA";
                     mes += String.Format("|TICKET: {0}", (string)selectedRow["Transaction"]);
                     mes += String.Format("|FECHA: {0}|", (DateTime)selectedRow["Date"]);
                     mes += String.Format("|HABITACION: {0}", (int)selectedRow["RoomId"]);
                     mes += String.Format("|IMPORTE: {0}", (Decimal)selectedRow["OfferPrice"]);
                     break;
-                case 3:
+                case (int)TicketTypes.ChangeRoom:
                     mes = "CAMBIO DE HABITACION";
                     mes += String.Format("|TICKET: {0}", (string)selectedRow["Transaction"]);
                     mes += String.Format("|FECHA: {0}|", (DateTime)selectedRow["Date"]);
