@@ -143,6 +143,8 @@ namespace DalviTix.Model
 			temp1[iLen++] = (byte)m_iIccSlotIdx;
 
 			b = DrvIccIoControl(m_idIccDev, ICC_POWER_UP, temp1, iLen, temp, (uint)temp.Length, ref dwLength);
+			if (!b)
+				return false;
 
 			code = temp[0];
 			if (dwLength == 1)
@@ -172,6 +174,8 @@ namespace DalviTix.Model
 			temp1[iLen++] = (byte)m_iIccSlotIdx;
 
 			b = DrvIccIoControl(m_idIccDev, ICC_POWER_DOWN, temp1, iLen, temp, (uint)temp.Length, ref dwLength);
+			if (!b)
+				return false;
 
 			code = temp[0];
 			if (dwLength == 1)
@@ -421,7 +425,7 @@ namespace DalviTix.Model
 						buff[total_len++] = m_bSeq; m_bSeq ^= 64;							// Sequence
 						buff[total_len++] = 5;													// LEN Length of data
 
-						Array.Copy(Ascii.GetBytes("\x22\x05\x3F\xE0\x10"), 0, buff, total_len, 5);		// Data
+						Array.Copy(new byte[] { 0x22, 0x05, 0x3F, 0xE0, 0x10 }, 0, buff, total_len, 5);		// Data
 
 						total_len += 5;
 
@@ -531,10 +535,11 @@ namespace DalviTix.Model
 						buff[total_len++] = m_bSeq; m_bSeq ^= 64;							// Sequence
 						buff[total_len++] = (byte)(dwIoControlCode == ICC_ISO_OUTPUT_LE ? 7 : 6);	// LEN Length of data
 						//
-						for (ii = 0; ii < 5; ii++)													// DATA [ 0 .. 4] CLA, INS, P1, P2 and Lc 
+						buff[total_len++] = (byte)(pInBuf[0] == 0 ? 0x13 : 0x1B);				// DATA [0] Smart Card Identifier
+						for (ii = 0; ii < 5; ii++)													// DATA [ 1 .. 5] CLA, INS, P1, P2 and Lc 
 							buff[total_len++] = pInBuf[ii + 1];									//
 						if (dwIoControlCode == ICC_ISO_OUTPUT_LE)									// If WRITEPROTECT then 
-							buff[total_len++] = pInBuf[ii + 1];									// DATA [5] is Le
+							buff[total_len++] = pInBuf[ii + 1];									// DATA [6] is Le
 						//
 						nBytesToWrite = total_len;
 						// checksum
@@ -601,7 +606,7 @@ namespace DalviTix.Model
 					case ICC_DIRECTORY:
 						buff[total_len++] = 66;													// SYN Syncronization char
 						buff[total_len++] = m_bSeq; m_bSeq ^= 64;							// Sequence
-						buff[total_len++] = 1;													// LEN Length of data
+						buff[total_len++] = 2;													// LEN Length of data
 						buff[total_len++] = 0x17;
 						buff[total_len++] = 0;
 						//
@@ -616,7 +621,7 @@ namespace DalviTix.Model
 					case ICC_RESTART:
 						buff[total_len++] = 0x42;												// SYN Syncronization char
 						buff[total_len++] = m_bSeq; m_bSeq ^= 64;							// Sequence
-						buff[total_len++] = 0x03;													// LEN Length of data
+						buff[total_len++] = 0x04;													// LEN Length of data
 						Array.Copy(Ascii.GetBytes("\x0C\x00\x00"), 0, buff, total_len, 3);
 						total_len += 3;
 						buff[total_len++] = pInBuf[0];

@@ -90,6 +90,19 @@ namespace DalviTix.Tests
         }
 
         [Fact]
+        public void ClosedReaderFailsToPowerTheCardUpOrDown()
+        {
+            File.WriteAllBytes(kiosk.CardFile, new byte[0]);
+            CardDispenser reader = new CardDispenser();
+            reader.Start();
+            Assert.True(reader.CardActivate());
+            reader.Stop();
+
+            Assert.False(reader.CardActivate());
+            Assert.False(reader.CardDeactivate());
+        }
+
+        [Fact]
         public void ReceiptIsPrintedUnlessThePaperIsOut()
         {
             Configuration.Company.Center = "Hotel Dravavio Centro";
