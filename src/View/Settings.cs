@@ -154,7 +154,7 @@ namespace DalviTix.View
                 FindWifiButton.Enabled = true;
                 try
                 {
-                    wifiConected = CurrentNetworkInterface.GetIPProperties().IsDnsEnabled;
+                    wifiConected = CurrentNetworkInterface.OperationalStatus == OperationalStatus.Up;
                     CurrentIP.Text = wifiConected ? CurrentNetworkInterface.CurrentIpAddress.ToString() : "0.0.0.0";
                     CurrentMac.Text = wifiConected ? CurrentNetworkInterface.GetPhysicalAddress().ToString() : "";
                     WifiConnected.BackColor = (wifiConected) ? Color.LawnGreen : Color.Red;
@@ -200,12 +200,13 @@ namespace DalviTix.View
             try
             {
                 WifiList.Items.Clear();
-                DetectedWifi = new AccessPoint[16];
+                DetectedWifi = new AccessPoint[0];
                 FindWifiButton.Enabled = false;
                 this.Refresh();
                 int x = 0;
                 foreach (AccessPoint ap in ((OpenNETCF.Net.NetworkInformation.WirelessZeroConfigNetworkInterface)CurrentNetworkInterface).NearbyAccessPoints)
                 {
+                    Array.Resize(ref DetectedWifi, x + 1);
                     DetectedWifi[x++] = ap;
                     CurrentAccessPoint = ap;
                     WifiList.Items.Add(ap.Name + ": " + ap.Channel);
@@ -321,6 +322,7 @@ namespace DalviTix.View
                 {
                     labelInfo.Text = "Introduzca una tarjeta en el lector";
                     Shell.isMasterCard = true;
+                    Shell.successMasterCard = 2;
                     oClock.Enabled = true;
                 }
             }

@@ -49,12 +49,14 @@ namespace OpenNETCF.Net.NetworkInformation
 
     public class IPInterfaceProperties
     {
-        public bool IsDnsEnabled { get; internal set; }
     }
+
+    public enum OperationalStatus { Up, Down }
 
     public interface INetworkInterface
     {
         IPAddress CurrentIpAddress { get; }
+        OperationalStatus OperationalStatus { get; }
         System.Net.NetworkInformation.PhysicalAddress GetPhysicalAddress();
         IPInterfaceProperties GetIPProperties();
         void DhcpRenew();
@@ -79,6 +81,11 @@ namespace OpenNETCF.Net.NetworkInformation
             }
         }
 
+        public virtual OperationalStatus OperationalStatus
+        {
+            get { return host.OperationalStatus == System.Net.NetworkInformation.OperationalStatus.Up ? OperationalStatus.Up : OperationalStatus.Down; }
+        }
+
         public virtual System.Net.NetworkInformation.PhysicalAddress GetPhysicalAddress()
         {
             return host.GetPhysicalAddress();
@@ -86,7 +93,7 @@ namespace OpenNETCF.Net.NetworkInformation
 
         public virtual IPInterfaceProperties GetIPProperties()
         {
-            return new IPInterfaceProperties { IsDnsEnabled = host.GetIPProperties().IsDnsEnabled };
+            return new IPInterfaceProperties();
         }
 
         public virtual void DhcpRenew()
@@ -153,9 +160,9 @@ namespace OpenNETCF.Net.NetworkInformation
             get { return associated == null ? IPAddress.Any : base.CurrentIpAddress; }
         }
 
-        public override IPInterfaceProperties GetIPProperties()
+        public override OperationalStatus OperationalStatus
         {
-            return new IPInterfaceProperties { IsDnsEnabled = associated != null };
+            get { return associated == null ? OperationalStatus.Down : OperationalStatus.Up; }
         }
 
         /// <summary>Adds (or replaces) a preferred network with its key.</summary>

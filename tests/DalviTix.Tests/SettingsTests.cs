@@ -66,6 +66,19 @@ namespace DalviTix.Tests
             Settings again = OpenSettings();
             Assert.Equal(Color.LawnGreen, kiosk.Ui(() => Control<Panel>(again, "WifiConnected").BackColor));
             Assert.NotEqual("0.0.0.0", kiosk.Ui(() => Kiosk.Text(again, "CurrentIP")));
+
+            string file = Path.Combine(Path.GetDirectoryName(typeof(AccessPoint).Assembly.Location), "accesspoints.txt");
+            string[] inTheAir = File.ReadAllLines(file);
+            File.AppendAllLines(file, Enumerable.Range(1, 16).Select(i => "Planta" + i + ";1;Open;"));
+            try
+            {
+                Click(again, "FindWifiButton_Click");
+                Assert.Equal("Planta16: 1", kiosk.Ui(() => Control<ListBox>(again, "WifiList").Items.Cast<string>().Last()));
+            }
+            finally
+            {
+                File.WriteAllLines(file, inTheAir);
+            }
         }
 
         [Fact]
@@ -147,6 +160,11 @@ namespace DalviTix.Tests
             Assert.StartsWith("Tarjeta incorrecta.", kiosk.Ui(() => Kiosk.Text(shell, "WarningText")));
             Assert.DoesNotContain("BuyCard(", kiosk.ServiceLog);
             Assert.Equal(master, File.ReadAllBytes(kiosk.CardFile));
+
+            Click(settings, "OptionGenMasterCard_Click");
+            kiosk.Ui(delegate { password.Text = "2468"; Kiosk.Call(settings, "introPasswordMaster_KeyPress", password, new KeyPressEventArgs('\r')); });
+            Click(settings, "oClock_Tick");
+            Assert.Equal("Introduzca una tarjeta en el lector", kiosk.Ui(() => Kiosk.Text(settings, "labelInfo")));
         }
 
         [Fact]
