@@ -303,7 +303,8 @@ namespace DalviTix.Model
                     else
                         Custom.InsertEmail(email);
                 }
-                Custom.InsertEmail(preferred);
+                if (preferred != "")
+                    Custom.InsertEmail(preferred);
 
                 XmlNode print = xmlDoc.GetElementsByTagName("print")[0];
                 if (print != null)

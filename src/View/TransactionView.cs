@@ -80,7 +80,7 @@ namespace DalviTix.View
                 }
             }
             if (e.KeyChar == 8)
-                if (mailInput.Text.Length > 0)
+                if (inputPanel.Enabled == true && mailInput.Text.Length > 0)
                     mailInput.Text = mailInput.Text.Remove(mailInput.Text.Length - 1, 1);
 
 

@@ -87,7 +87,10 @@ namespace DalviTix.Tests
         [Fact]
         public void TicketIsPrintedAndMailedToTheChosenAddress()
         {
-            shell = kiosk.StartKiosk();
+            kiosk.Reset();
+            File.WriteAllText(Path.Combine(Kiosk.Bin, "custom.xml"), "<root><print>1</print></root>");
+            shell = kiosk.OpenShell();
+            kiosk.Tick(shell, 3);
             kiosk.InsertBlankCard(shell);
             PickOffer(2);
             File.Delete(Path.Combine(kiosk.Device, "printer.txt"));
@@ -99,6 +102,8 @@ namespace DalviTix.Tests
             Assert.False(kiosk.Ui(() => view.Visible));
 
             view = OpenTicket(0);
+            Press(view, "TransactionView_KeyPress", "\b");
+            Assert.Equal("recepcion@hotel.example", kiosk.Ui(() => Kiosk.Text(view, "mailInput")));
             Click(view, "MailOption_Click");
             Press(view, "TransactionView_KeyPress", "huesped@example.org\r");
             Assert.Equal("huesped@example.org", kiosk.Ui(() => Kiosk.Text(view, "mailInput")));
