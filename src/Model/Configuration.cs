@@ -120,6 +120,7 @@ namespace DalviTix.Model
                     Connected = false;
                     if (!fileExist)
                     {
+                        ws.Dispose();
                         return false;
                     }
                     else
@@ -182,6 +183,7 @@ namespace DalviTix.Model
                     Connected = false;
                     if (!fileExist)
                     {
+                        ws.Dispose();
                         return false;
                     }
                     else
@@ -240,6 +242,7 @@ namespace DalviTix.Model
                     Connected = false;
                     if (!fileExist)
                     {
+                        ws.Dispose();
                         return false;
                     }
                     else
@@ -465,9 +468,9 @@ namespace DalviTix.Model
             {
                 if (Custom.WifiOn == 1)
                 {
+                    DalviTix.WebReference.WSDLTeltadorService ws = new DalviTix.WebReference.WSDLTeltadorService();
                     try
                     {
-                        DalviTix.WebReference.WSDLTeltadorService ws = new DalviTix.WebReference.WSDLTeltadorService();
                         ws.Url = WebServiceUrl;
                         ws.Timeout = 60000;
                         result = ws.LastChange(Customer);
@@ -511,6 +514,7 @@ namespace DalviTix.Model
                     }
                     catch (Exception ex)
                     {
+                        ws.Dispose();
                         Connected = false;
                         Console.WriteLine(ex);
                     }

@@ -14,9 +14,9 @@ namespace DalviTix.Model
             XmlDocument paymentObject = new XmlDocument();
             if (Transactions.PingTest() && Configuration.Custom.WifiOn == 1)
             {
+                WSDLTeltadorService teltadorService = new WSDLTeltadorService();
                 try
                 {
-                    WSDLTeltadorService teltadorService = new WSDLTeltadorService();
                     teltadorService.Url = Configuration.WebServiceUrl;
                     teltadorService.Timeout = 60000;
                     if (CurrentPaymentObject.Id == 0 || (CurrentPaymentObject.Id != 0 && !CurrentPaymentObject.Status))
@@ -52,6 +52,7 @@ namespace DalviTix.Model
                 }
                 catch
                 {
+                    teltadorService.Dispose();
                     Configuration.Connected = false;
                     Connected = false;
                     RegisterTransaction((CurrentPaymentObject.Id != 0 && CurrentPaymentObject.Status) ? 0 : 1);
@@ -94,9 +95,9 @@ namespace DalviTix.Model
             XmlDocument paymentObject = new XmlDocument();
             if (Transactions.PingTest() && Configuration.Custom.WifiOn == 1)
             {
+                WSDLTeltadorService teltadorService = new WSDLTeltadorService();
                 try
                 {
-                    WSDLTeltadorService teltadorService = new WSDLTeltadorService();
                     teltadorService.Url = Configuration.WebServiceUrl;
                     teltadorService.Timeout = 60000;
                     transResult = teltadorService.ReturnCard(Configuration.Customer, CurrentPaymentObject.Code, "0",
@@ -111,6 +112,7 @@ namespace DalviTix.Model
                 }
                 catch
                 {
+                    teltadorService.Dispose();
                     RegisterTransaction(2);
                     Connected = false;
                     Configuration.Connected = false;

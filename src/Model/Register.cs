@@ -115,6 +115,7 @@ namespace DalviTix.Model
                         {
                             Configuration.Connected = false;
                             DataRegister.Clear();
+                            teltadorService.Dispose();
                             break;
                         }
                     }
